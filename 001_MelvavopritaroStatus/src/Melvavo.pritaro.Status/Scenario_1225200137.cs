@@ -1,0 +1,12 @@
+#region
+
+
+#endregion
+
+namespace Melvavo.pritaro.Status;
+
+public enum Scenario
+{
+    cold = 0,
+    fire = 1
+}

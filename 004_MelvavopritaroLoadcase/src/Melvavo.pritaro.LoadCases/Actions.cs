@@ -332,7 +332,7 @@ namespace Melvavo.pritaro.LoadCases
     {
         public override Scenario Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            return Scenario.Not;
+            return TypConvert.ToScenario.Typ(reader.GetString());
         }
         public override void Write(Utf8JsonWriter writer, Scenario Value, JsonSerializerOptions options)
             => writer.WriteStringValue(TypConvert.ToScenario.Key(Value));

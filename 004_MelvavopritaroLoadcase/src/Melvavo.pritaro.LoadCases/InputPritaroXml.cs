@@ -187,10 +187,10 @@ namespace Melvavo.pritaro.LoadCases
         }
         private static Boolean GetVariations(Load.ActionTyp typ)
         {
-            if (typ == Load.ActionTyp.AutomatischePlatzierung ||
-                typ == Load.ActionTyp.Dauerlast ||
-                typ == Load.ActionTyp.Vorspannung ||
-                typ == Load.ActionTyp.Ausbaulast) return false;
+            if (typ == Load.ActionTyp.A ||
+                typ == Load.ActionTyp.G ||
+                typ == Load.ActionTyp.P ||
+                typ == Load.ActionTyp.W) return false;
             return true;
         }
     }

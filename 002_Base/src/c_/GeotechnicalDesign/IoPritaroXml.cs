@@ -315,7 +315,7 @@ internal static class IoPritaroXml
     //name+Type - VerificationOut - name - type - Dateilstufe
     var verifications = new Dictionary<string, Tuple<VerificationOut, string, string, int>>();
 
-    foreach (var verification in geotechnicalOut.Verification)
+    foreach (VerificationOut verification in geotechnicalOut.Verification)
     {
       // Dateilstufe L
       var verificationNew = new Tuple<VerificationOut, string, string, int>(verification, verification.Name, verification.Type, DetailstufeL + Detailstufe4 + Detailstufe7);

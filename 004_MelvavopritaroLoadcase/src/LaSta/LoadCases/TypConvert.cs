@@ -51,15 +51,15 @@ public class TypConvert
     public static Converter<Source> ToSource = new(sources);
     static Dictionary<string, ActionTyp> actionTypes = new()
     {
-        { "permanent", ActionTyp.permanent},
-        { "prestressing", ActionTyp.prestressing},
-        { "variable", ActionTyp.variable},
-        { "accidental", ActionTyp.accidental},
-        { "imposed", ActionTyp.imposed},
-        { "imposedRoof", ActionTyp.imposedRoof},
-        { "snow", ActionTyp.snow},
-        { "snowOverhanging", ActionTyp.snowOverhanging},
-        { "wind", ActionTyp.wind}
+        { "permanent", ActionTyp.G},
+        { "prestressing", ActionTyp.P},
+        { "variable", ActionTyp.Q},
+        { "accidental", ActionTyp.A},
+        { "imposed", ActionTyp.I},
+        { "imposedRoof", ActionTyp.H},
+        { "snow", ActionTyp.S},
+        { "snowOverhanging", ActionTyp.So},
+        { "wind", ActionTyp.W}
     };
     public static Converter<ActionTyp> ToActionTyp = new(actionTypes);
     static Dictionary<string, CombinationTyp> combinationTypes = new()

@@ -130,92 +130,92 @@ namespace Melvavo.pritaro.LoadCases
         public new static void getBaseLoadCases(Dictionary<ActionTyp, LoadCaseGroups> existingLoad, ref List<LoadCase> loadCases)
         {
             //#Kombination:St
-            if (existingLoad.ContainsKey(ActionTyp.structuralSelfweight))
+            if (existingLoad.ContainsKey(ActionTyp.G))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G }, ref loadCases);
             }
             //#Kombination:St-Nl
-            if (existingLoad.ContainsKey(ActionTyp.imposedLoad))
+            if (existingLoad.ContainsKey(ActionTyp.I))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I }, ref loadCases);
             }
             //#Kombination:St-Nl-NlDach
-            if (existingLoad.ContainsKey(ActionTyp.imposedRoofLoad))
+            if (existingLoad.ContainsKey(ActionTyp.H))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.imposedRoofLoad }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.H }, ref loadCases);
             }
             //#Kombination:St-Sn
-            if (existingLoad.ContainsKey(ActionTyp.snowLoad))
+            if (existingLoad.ContainsKey(ActionTyp.S))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.snowLoad }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.S }, ref loadCases);
             }
             //#Kombination:St-Sü
-            if (existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+            if (existingLoad.ContainsKey(ActionTyp.So))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.snowOverhanging }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.So }, ref loadCases);
                 //#Kombination:St-Nl-Sü
-                if (existingLoad.ContainsKey(ActionTyp.imposedLoad))
+                if (existingLoad.ContainsKey(ActionTyp.I))
                 {
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.snowOverhanging }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.So }, ref loadCases);
                 }
                 //#Kombination:St-Sn-Sü
-                if (existingLoad.ContainsKey(ActionTyp.snowLoad))
+                if (existingLoad.ContainsKey(ActionTyp.S))
                 {
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.snowLoad, ActionTyp.snowOverhanging }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.S, ActionTyp.So }, ref loadCases);
                 }
             }
 
 
-            if (existingLoad.ContainsKey(ActionTyp.imposedLoad) && existingLoad.ContainsKey(ActionTyp.snowLoad))
+            if (existingLoad.ContainsKey(ActionTyp.I) && existingLoad.ContainsKey(ActionTyp.S))
             { 
                 //#Kombination:St-Nl-Sn
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.snowLoad }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S }, ref loadCases);
                 //#Kombination:St-Nl-Sn-Sü
-                if (existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+                if (existingLoad.ContainsKey(ActionTyp.So))
                 {
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S, ActionTyp.So }, ref loadCases);
                 }
             }
 
             //#Kombination:St-Nl-Sn-Wg
-            if (existingLoad.ContainsKey(ActionTyp.windLoad))
+            if (existingLoad.ContainsKey(ActionTyp.W))
             {
-                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.windLoad }, ref loadCases);
+                AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S, ActionTyp.W }, ref loadCases);
                 //#Kombination:St-Nl-Sn-Sü-Wg
-                if (existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+                if (existingLoad.ContainsKey(ActionTyp.So))
                 {
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging, ActionTyp.windLoad }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S, ActionTyp.So, ActionTyp.W }, ref loadCases);
                 }
             }
 
             //#Einwirkung:Al
-            if (existingLoad.ContainsKey(ActionTyp.accidentalLoad))
+            if (existingLoad.ContainsKey(ActionTyp.A))
             {
-                if (existingLoad.ContainsKey(ActionTyp.imposedLoad) || existingLoad.ContainsKey(ActionTyp.imposedRoofLoad))
+                if (existingLoad.ContainsKey(ActionTyp.I) || existingLoad.ContainsKey(ActionTyp.H))
                 {
                     //#Kombination:St-Al-Nl-NlDach
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.imposedRoofLoad }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.H }, ref loadCases);
                 }
                 else
                 {
                     //#Kombination:St-Al
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.accidentalLoad }, ref loadCases);
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.A }, ref loadCases);
                 }
 
-                if (existingLoad.ContainsKey(ActionTyp.snowLoad) || existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+                if (existingLoad.ContainsKey(ActionTyp.S) || existingLoad.ContainsKey(ActionTyp.So))
                 {
                     //#Kombination:St-Al-Sn-Sü
-                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.accidentalLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging }, ref loadCases);
-                    if (existingLoad.ContainsKey(ActionTyp.imposedLoad))
+                    AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.S, ActionTyp.So }, ref loadCases);
+                    if (existingLoad.ContainsKey(ActionTyp.I))
                     {
                         //#Kombination:St-Al-Nl-Sn-Sü
-                        AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging }, ref loadCases);
+                        AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.S, ActionTyp.So }, ref loadCases);
                     }
 
-                    if (existingLoad.ContainsKey(ActionTyp.windLoad))
+                    if (existingLoad.ContainsKey(ActionTyp.W))
                     {
                         //#Kombination:St-Al-Nl-Sn-Sü-Wg
-                        AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.structuralSelfweight, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging, ActionTyp.windLoad }, ref loadCases);
+                        AddLoadCase(existingLoad, new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.S, ActionTyp.So, ActionTyp.W }, ref loadCases);
                     }
                 }
             }

@@ -104,7 +104,7 @@ namespace Melvavo.pritaro.LoadCases
             Set(loadCases, must, mustNot, lbl, cT, shearForceReduction, standard);
         }
 
-        public bool Set(List<LoadCase> loadCases, string must, string mustNot, string lbl, CombinationTyp cT, bool? shearForceReduction, string standard = "")
+        public bool Set(List<LoadCase> loadCases, string must, string mustNot, string lbl, CombinationTyp cT, bool? shearForceReduction = null, string standard = "")
         {
 
             this.LoadCases.ListLoadCases.Clear();
@@ -196,7 +196,7 @@ namespace Melvavo.pritaro.LoadCases
                     for (int i = 0; i < loadCase.LoadGroups.Groups.Count; i++)
                     {
 
-                        if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.structuralSelfweight)
+                        if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.G)
                         {
                             if (mustNot.Contains("St+"))
                             {
@@ -204,7 +204,7 @@ namespace Melvavo.pritaro.LoadCases
                             }
                             test = test.Replace("St+", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.imposedLoad | loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.imposedRoofLoad)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.I | loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.H)
                         {
                             if (mustNot.Contains("Nl+"))
                             {
@@ -213,7 +213,7 @@ namespace Melvavo.pritaro.LoadCases
                             test = test.Replace("Nl+", "");
                             test = test.Replace("Nl|S|Sü", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.snowLoad)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.S)
                         {
                             if (mustNot.Contains("Sn+"))
                             {
@@ -223,7 +223,7 @@ namespace Melvavo.pritaro.LoadCases
                             test = test.Replace("Sü+", "");
                             test = test.Replace("Nl|S|Sü", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.snowOverhanging)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.So)
                         {
                             if (mustNot.Contains("Sü+"))
                             {
@@ -233,7 +233,7 @@ namespace Melvavo.pritaro.LoadCases
                             test = test.Replace("Sü+", "");
                             test = test.Replace("Nl|S|Sü", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.windLoad && loadCase.LoadGroups.Groups[i].Source == Source.First)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.W && loadCase.LoadGroups.Groups[i].Source == Source.first)
                         {
                             if (mustNot.Contains("Wg1+"))
                             {
@@ -242,7 +242,7 @@ namespace Melvavo.pritaro.LoadCases
                             test = test.Replace("Wg1+", "");
                             test = test.Replace("Wg2+", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.windLoad && loadCase.LoadGroups.Groups[i].Source == Source.Second)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.W && loadCase.LoadGroups.Groups[i].Source == Source.second)
                         {
                             if (mustNot.Contains("Wg2+"))
                             {
@@ -251,7 +251,7 @@ namespace Melvavo.pritaro.LoadCases
                             test = test.Replace("Wg1+", "");
                             test = test.Replace("Wg2+", "");
                         }
-                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.accidentalLoad)
+                        else if (loadCase.LoadGroups.Groups[i].Typ == Melvavo.pritaro.Load.ActionTyp.A)
                         {
                             if (mustNot.Contains("Al+"))
                             {

@@ -23,7 +23,7 @@ namespace Melvavo.pritaro.LoadCases
                         JsonElement childJE;
                         var id = "";
                         var label = "";
-                        Scenario scenario = Scenario.undefined;
+                        Scenario scenario = Scenario.cold;
                         if (statusChildJE.TryGetProperty("Id", out childJE)) { id = childJE.GetString(); }
                         if (statusChildJE.TryGetProperty("Typ", out childJE)) { scenario = TypConvert.ToScenario.Typ(Translation.Key(childJE.GetString())); }
                         if (statusChildJE.TryGetProperty("Label", out childJE)) { label = childJE.GetString(); }
@@ -54,8 +54,8 @@ namespace Melvavo.pritaro.LoadCases
                         JsonElement childJE;
                         var id = "";
                         var label = "";
-                        var typ = LoadTyp.undefined;
-                        var group = Source.Dummy;
+                        var typ = LoadTyp.permanent;
+                        var group = Source.first;
                         if (loadChildJE.TryGetProperty("Id", out childJE)) { id = childJE.GetString(); }
                         if (loadChildJE.TryGetProperty("Label", out childJE)) { label = childJE.GetString(); }
                         if (loadChildJE.TryGetProperty("Typ", out childJE)) { typ = TypConvert.ToLoadTyp.Typ(childJE.GetString()); }

@@ -108,7 +108,7 @@ namespace Melvavo.pritaro.LoadCases
 
         static InputConcentratedLoad ConcentratedLoad(XmlNode node)
         {
-            double size = Convert.ToDouble(node.SelectSingleNode("Begin").InnerText, Setting.fmt);
+            double size = Convert.ToDouble(node.SelectSingleNode("Size").InnerText, Setting.fmt);
             string field = node.SelectSingleNode("Field").InnerText;
             string pos = node.SelectSingleNode("Pos").InnerText;
 
@@ -154,13 +154,13 @@ namespace Melvavo.pritaro.LoadCases
         {
             switch (typ)
             {
-                case ActionTyp.permanent:
+                case ActionTyp.G:
                     return false;
-                case ActionTyp.snow:
+                case ActionTyp.S:
                     return false;
-                case ActionTyp.mass:
+                case ActionTyp.P:
                     return false;
-                case ActionTyp.wind:
+                case ActionTyp.W:
                     return false;
                 default: break;
             }

@@ -25,7 +25,7 @@ namespace Melvavo.pritaro.LoadCases
         public string GetXml()
         {
             string xmlStr = "";
-            if (Typ == ActionTyp.permanent || Typ == ActionTyp.mass)
+            if (Typ == ActionTyp.G || Typ == ActionTyp.P)
             {
                 xmlStr = string.Format(Setting.fmt, "<Groups Typ=\"{0}\" LoadId=\"{1}\" Psi0=\"\" Psi1=\"\" Psi2=\"\" Variations=\"\" Source=\"{2}\"/>",
                                         TypConvert.ToActionTyp.Key(Typ), LoadId, TypConvert.ToSource.Key(Source));
@@ -41,14 +41,14 @@ namespace Melvavo.pritaro.LoadCases
         {
             string xmlStr = "";
             string type = Translation.Text(Setting.lg, TypConvert.ToActionTyp.Key(Typ));
-            if (Typ == ActionTyp.wind && Source == Source.Dummy) type = "Wind Grp.1";
-            else if (Typ == ActionTyp.wind && Source == Source.kLF) type = "Wind Grp.2";
-            if (Typ == ActionTyp.permanent)
+            if (Typ == ActionTyp.W && Source == Source.first) type = "Wind Grp.1";
+            else if (Typ == ActionTyp.W && Source == Source.second) type = "Wind Grp.2";
+            if (Typ == ActionTyp.G)
             {
                 xmlStr = string.Format(Setting.fmt, "<Gruppe WirkungsArt=\"{0}\" Lasten=\"{1}\" psi0=\"\" psi1=\"\" psi2=\"\" Lastwechsel=\"\" />",
                                         type, LoadId);
             }
-            else if (Typ == ActionTyp.mass)
+            else if (Typ == ActionTyp.P)
             {
                 xmlStr = string.Format(Setting.fmt, "<Gruppe WirkungsArt=\"{0}\" Lasten=\"{1}\" psi0=\"\" psi1=\"\" psi2=\"\" />",
                                         type, LoadId);

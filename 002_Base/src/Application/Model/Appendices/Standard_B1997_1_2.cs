@@ -6,9 +6,8 @@ using Melvavo.Runtime;
 using Melvavo.Geometry;
 using static Melvavo.pritaro.GeotechnicalDesign.GeotechnicalFunctions;
 using static Melvavo.pritaro.GeotechnicalDesign.GeotechnicalDesign;
-using Melvavo.pritaro.GeotechnicalDesign.Geometry;
-using Melvavo.pritaro.GeotechnicalDesign.Action;
-using Melvavo.pritaro.GeotechnicalDesign.Model;
+using static Melvavo.pritaro.GeotechnicalDesign.Geometry;
+using Double = Melvavo.Runtime.Double;
 
 namespace Melvavo.pritaro.GeotechnicalDesign
 {
@@ -167,6 +166,18 @@ namespace Melvavo.pritaro.GeotechnicalDesign
             if (vIn.ActionCharacteristicPermanent != null)
             {
                 this.ActionCharacteristicPermanent = new Point3(vIn.ActionCharacteristicPermanent.X, vIn.ActionCharacteristicPermanent.Y, vIn.ActionCharacteristicPermanent.Z);
+            }
+            if (vIn.DestabilisingPermanentDesignValue != null)
+            {
+                this.DestabilisingPermanentDesignValue = new Point3(vIn.DestabilisingPermanentDesignValue.X, vIn.DestabilisingPermanentDesignValue.Y, vIn.DestabilisingPermanentDesignValue.Z);
+            }
+            if (vIn.DestabilisingVariableDesignValue != null)
+            {
+                this.DestabilisingVariableDesignValue = new Point3(vIn.DestabilisingVariableDesignValue.X, vIn.DestabilisingVariableDesignValue.Y, vIn.DestabilisingVariableDesignValue.Z);
+            }
+            if (vIn.StabilisingPermanentDesignValue != null)
+            {
+                this.StabilisingPermanentDesignValue = new Point3(vIn.StabilisingPermanentDesignValue.X, vIn.StabilisingPermanentDesignValue.Y, vIn.StabilisingPermanentDesignValue.Z);
             }
         }
         

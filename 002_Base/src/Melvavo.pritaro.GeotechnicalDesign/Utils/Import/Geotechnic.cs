@@ -24,8 +24,8 @@ internal class GeometryIn
                 {
                     FoundationType
                         = FoundationType == "pad"
-                              ? Geometry.SpreadFoundation.pad
-                              : Geometry.SpreadFoundation.beam,
+                              ? Geometry.SpreadFoundation.Pad
+                              : Geometry.SpreadFoundation.Strip,
                     Foundation = new(Size.X, Size.Y)
                 };
         g.EmbedmentDepth(EmbedmentDepth.LeftRear, EmbedmentDepth.RightRear, EmbedmentDepth.LeftFront);
@@ -130,4 +130,7 @@ internal class VerificationIn
     public P3 ActionDesign { get; set; }
     public P3 ActionCharacteristic { get; set; }
     public P3 ActionCharacteristicPermanent { get; set; }
+    public P3 DestabilisingPermanentDesignValue { get; set; }
+    public P3 DestabilisingVariableDesignValue { get; set; }
+    public P3 StabilisingPermanentDesignValue { get; set; }
 }

@@ -1,4 +1,5 @@
 using Melvavo.Runtime;
+using Double = Melvavo.Runtime.Double;
 
 namespace Melvavo.pritaro.GeotechnicalDesign
 {

@@ -91,34 +91,34 @@ namespace Melvavo.pritaro.LoadCases
             if (Setting.SnowOver1000) { snow = ImposedTyp.snowO1000m; }
             switch (loadTyp)
             {
-                case LoadTyp.permanentLoad:
+                case LoadTyp.permanent:
                     return getPsiPermanent();
-                case LoadTyp.selfWeight:
+                case LoadTyp.selfweight:
                     return getPsiPermanent();
-                case LoadTyp.imposedLoadA:
+                case LoadTyp.A:
                     return getPsi(i, ImposedTyp.A);
-                case LoadTyp.imposedLoadB:
+                case LoadTyp.B:
                     return getPsi(i, ImposedTyp.B);
-                case LoadTyp.imposedLoadC:
+                case LoadTyp.C:
                     return getPsi(i, ImposedTyp.C);
-                case LoadTyp.imposedLoadD:
+                case LoadTyp.D:
                     return getPsi(i, ImposedTyp.D);
-                case LoadTyp.imposedLoadE:
+                case LoadTyp.E:
                     return getPsi(i, ImposedTyp.E);
-                case LoadTyp.imposedLoadF:
+                case LoadTyp.F:
                     return getPsi(i, ImposedTyp.F);
-                case LoadTyp.imposedLoadG:
+                case LoadTyp.G:
                     return getPsi(i, ImposedTyp.G);
-                case LoadTyp.imposedRoofLoad:
+                case LoadTyp.H:
                     //alt nach DIN 1055-3
                     return getPsi(i, ImposedTyp.H);
-                case LoadTyp.snowLoad:
+                case LoadTyp.snow:
                     return getPsi(i, snow);
                 case LoadTyp.snowOverhanging:
                     return getPsi(i, snow);
                 case LoadTyp.wind:
                     return getPsi(i, ImposedTyp.wind);
-                case LoadTyp.accidentalLoad:
+                case LoadTyp.accidental:
                     return getPsiPermanent();
                 default:
                     throw new System.Exception("no valid LoadTyp");
@@ -256,33 +256,33 @@ namespace Melvavo.pritaro.LoadCases
             {
                 switch (inputLoad.Name)
                 {
-                    case LoadTyp.permanentLoad:
-                    case LoadTyp.selfWeight:
-                        AddExistingLoad(ActionTyp.temporaryPermanentLoad, inputLoad, existingLoad);
+                    case LoadTyp.permanent:
+                    case LoadTyp.selfweight:
+                        AddExistingLoad(ActionTyp.G, inputLoad, existingLoad);
                         break;
-                    case LoadTyp.imposedLoadA:
-                    case LoadTyp.imposedLoadB:
-                    case LoadTyp.imposedLoadC:
-                    case LoadTyp.imposedLoadD:
-                    case LoadTyp.imposedLoadE:
-                    case LoadTyp.imposedLoadF:
-                    case LoadTyp.imposedLoadG:
-                        AddExistingLoad(ActionTyp.imposedLoad, inputLoad, existingLoad);
+                    case LoadTyp.A:
+                    case LoadTyp.B:
+                    case LoadTyp.C:
+                    case LoadTyp.D:
+                    case LoadTyp.E:
+                    case LoadTyp.F:
+                    case LoadTyp.G:
+                        AddExistingLoad(ActionTyp.I, inputLoad, existingLoad);
                         break;
-                    case LoadTyp.imposedRoofLoad:
-                        AddExistingLoad(ActionTyp.roofLoad, inputLoad, existingLoad);
+                    case LoadTyp.H:
+                        AddExistingLoad(ActionTyp.H, inputLoad, existingLoad);
                         break;
-                    case LoadTyp.snowLoad:
-                        AddExistingLoad(ActionTyp.snowLoad, inputLoad, existingLoad);
+                    case LoadTyp.snow:
+                        AddExistingLoad(ActionTyp.S, inputLoad, existingLoad);
                         break;
                     case LoadTyp.snowOverhanging:
-                        AddExistingLoad(ActionTyp.snowOverhanging, inputLoad, existingLoad);
+                        AddExistingLoad(ActionTyp.So, inputLoad, existingLoad);
                         break;
                     case LoadTyp.wind:
-                        AddExistingLoad(ActionTyp.windLoad, inputLoad, existingLoad);
+                        AddExistingLoad(ActionTyp.W, inputLoad, existingLoad);
                         break;
-                    case LoadTyp.accidentalLoad:
-                        AddExistingLoad(ActionTyp.accidentalLoad, inputLoad, existingLoad);
+                    case LoadTyp.accidental:
+                        AddExistingLoad(ActionTyp.A, inputLoad, existingLoad);
                         break;
                     default:
                         break;
@@ -530,30 +530,30 @@ namespace Melvavo.pritaro.LoadCases
         /// <param name="loadCases"></param>
         public static void getBaseLoadCases(Dictionary<ActionTyp, LoadCaseGroups> existingLoad, ref List<LoadCase> loadCases)
         {
-            if (existingLoad.ContainsKey(ActionTyp.roofLoad))
+            if (existingLoad.ContainsKey(ActionTyp.H))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.imposedLoad, ActionTyp.roofLoad }, ref loadCases);
-                if (existingLoad.ContainsKey(ActionTyp.accidentalLoad))
+                    new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.H }, ref loadCases);
+                if (existingLoad.ContainsKey(ActionTyp.A))
                 {
                     AddLoadCase(existingLoad,
-                                   new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.roofLoad }, ref loadCases);
+                                   new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.H }, ref loadCases);
                 }
             }
-            if (existingLoad.ContainsKey(ActionTyp.temporaryPermanentLoad) || existingLoad.ContainsKey(ActionTyp.imposedLoad) || existingLoad.ContainsKey(ActionTyp.snowLoad) || existingLoad.ContainsKey(ActionTyp.windLoad))
+            if (existingLoad.ContainsKey(ActionTyp.G) || existingLoad.ContainsKey(ActionTyp.I) || existingLoad.ContainsKey(ActionTyp.S) || existingLoad.ContainsKey(ActionTyp.W))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.windLoad }, ref loadCases);
+                    new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S, ActionTyp.W }, ref loadCases);
             }
-            if (existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+            if (existingLoad.ContainsKey(ActionTyp.So))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging, ActionTyp.windLoad }, ref loadCases);
+                    new ActionTyp[] { ActionTyp.G, ActionTyp.I, ActionTyp.S, ActionTyp.So, ActionTyp.W }, ref loadCases);
             }
-            if (existingLoad.ContainsKey(ActionTyp.accidentalLoad))
+            if (existingLoad.ContainsKey(ActionTyp.A))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging, ActionTyp.windLoad }, ref loadCases);
+                    new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.S, ActionTyp.So, ActionTyp.W }, ref loadCases);
             }
             getSupportLoadCases(existingLoad, ref loadCases);
         }
@@ -565,43 +565,43 @@ namespace Melvavo.pritaro.LoadCases
         /// <param name="loadCases"></param>
         public static void getSupportLoadCases(Dictionary<ActionTyp, LoadCaseGroups> existingLoad, ref List<LoadCase> loadCases)
         {
-            if (existingLoad.ContainsKey(ActionTyp.temporaryPermanentLoad))
+            if (existingLoad.ContainsKey(ActionTyp.G))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.temporaryPermanentLoad }, ref loadCases, "_permanentLoad");
+                    new ActionTyp[] { ActionTyp.G }, ref loadCases, "_permanentLoad");
             }
-            if (existingLoad.ContainsKey(ActionTyp.imposedLoad))
+            if (existingLoad.ContainsKey(ActionTyp.I))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.imposedLoad }, ref loadCases, "_imposedLoad");
+                    new ActionTyp[] { ActionTyp.I }, ref loadCases, "_imposedLoad");
             }
-            if (existingLoad.ContainsKey(ActionTyp.roofLoad))
+            if (existingLoad.ContainsKey(ActionTyp.H))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.roofLoad }, ref loadCases, "_imposedRoofLoad");
+                    new ActionTyp[] { ActionTyp.H }, ref loadCases, "_imposedRoofLoad");
             }
-            if (existingLoad.ContainsKey(ActionTyp.snowLoad))
+            if (existingLoad.ContainsKey(ActionTyp.S))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.snowLoad }, ref loadCases, "_snowLoad");
+                    new ActionTyp[] { ActionTyp.S }, ref loadCases, "_snowLoad");
             }
-            if (existingLoad.ContainsKey(ActionTyp.snowOverhanging))
+            if (existingLoad.ContainsKey(ActionTyp.So))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.snowOverhanging }, ref loadCases, "_snowOverhanging");
+                    new ActionTyp[] { ActionTyp.So }, ref loadCases, "_snowOverhanging");
             }
-            if (existingLoad.ContainsKey(ActionTyp.windLoad))
+            if (existingLoad.ContainsKey(ActionTyp.W))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.windLoad }, ref loadCases, "_wind");
+                    new ActionTyp[] { ActionTyp.W }, ref loadCases, "_wind");
             }
-            if (existingLoad.ContainsKey(ActionTyp.accidentalLoad))
+            if (existingLoad.ContainsKey(ActionTyp.A))
             {
                 AddLoadCase(existingLoad,
-                    new ActionTyp[] { ActionTyp.accidentalLoad }, ref loadCases, "_accidentalLoad");
+                    new ActionTyp[] { ActionTyp.A }, ref loadCases, "_accidentalLoad");
             }
             AddLoadCase(existingLoad,
-                new ActionTyp[] { ActionTyp.temporaryPermanentLoad, ActionTyp.accidentalLoad, ActionTyp.imposedLoad, ActionTyp.roofLoad, ActionTyp.snowLoad, ActionTyp.snowOverhanging, ActionTyp.windLoad }, ref loadCases, "_total");
+                new ActionTyp[] { ActionTyp.G, ActionTyp.A, ActionTyp.I, ActionTyp.H, ActionTyp.S, ActionTyp.So, ActionTyp.W }, ref loadCases, "_total");
         }
     }
 

@@ -1,0 +1,9 @@
+using Xunit;
+
+// the library keeps its settings and the foundation's ground and geometry in static fields: run the tests one after another
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Samples
+{
+    public static string Read(string name) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "samples", name));
+}

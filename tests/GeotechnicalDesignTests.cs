@@ -131,6 +131,34 @@ public class GeotechnicalDesignTests
         Assert.Equal("90 / 200", Formula(uplift));
     }
 
+    [Fact]
+    public void GapingJointOfANarrowFootingIsTakenFromTheSideAlongTheEccentricity()
+    {
+        var input = Sample();
+        input["Geometry"]!["Size"] = new JsonObject { ["X"] = 200, ["Y"] = 100 };
+        Verification(input)["Eccentricity"] = new JsonObject { ["X"] = 0, ["Y"] = 20 };
+
+        var body = ResultsByType(input)["Toppling"]["Graphic"]!["Body"]!.AsArray();
+
+        // ey / Y = 0.2 > 1/6: contact over 3 (Y/2 - ey) = 90 cm, edge pressure 2 N / (X · 0.9 m) = 500
+        Assert.Equal(-500, (double)body[0]!["Z"]!);
+        Assert.Equal(-40, (double)body[2]!["Y"]!, 0.1);
+    }
+
+    [Fact]
+    public void EachDesignKeepsItsOwnFoundation()
+    {
+        string input = Sample().ToJsonString();
+        string alone = new GeotechnicalDesign(input).Write();
+        var other = Sample();
+        other["Geometry"]!["Size"] = new JsonObject { ["X"] = 100, ["Y"] = 100 };
+
+        var first = new GeotechnicalDesign(input);
+        _ = new GeotechnicalDesign(other.ToJsonString());
+
+        Assert.Equal(alone, first.Write());
+    }
+
     [Theory]
     [InlineData("no foundation", "no valid Json string")]
     [InlineData("<pritaro><Plattensystem>", "no valid XML string")]

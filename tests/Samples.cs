@@ -1,6 +1,6 @@
 using Xunit;
 
-// the library keeps its settings and the foundation's ground and geometry in static fields: run the tests one after another
+// the library keeps its settings in static fields: run the tests one after another
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 static class Samples

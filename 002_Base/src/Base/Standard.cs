@@ -19,11 +19,11 @@ namespace Melvavo.pritaro.GeotechnicalDesign {
 
         internal List<string> VerificationIds { get; set; } = new();
 
-        internal static Ground Ground = new();
+        internal Ground Ground = new();
 
-        internal static Geometry Geometry = new();
+        internal Geometry Geometry = new();
 
-        internal static Resistance Resistance = new();
+        internal Resistance Resistance = new();
 
         internal abstract string Name();
 

@@ -53,12 +53,15 @@ public class GeotechnicalDesign
         }
         if (gIn != null)
         {
-            Standard.Ground = gIn.Ground.Get();
-            Standard.Geometry = gIn.Geometry.Get();
-            Standard.Resistance = gIn.Resistance.Get();
+            var ground = gIn.Ground.Get();
+            var geometry = gIn.Geometry.Get();
+            var resistance = gIn.Resistance.Get();
             gIn.Verification.ForEach(verifivcation =>
             {
                 Standard geotechnicalStandard = NewStandard(gIn.Standard);
+                geotechnicalStandard.Ground = ground;
+                geotechnicalStandard.Geometry = geometry;
+                geotechnicalStandard.Resistance = resistance;
                 geotechnicalStandard.VerificationName = verifivcation.Name;
                 geotechnicalStandard.VerificationGroup = verifivcation.Group;
                 geotechnicalStandard.Load(verifivcation);

@@ -82,7 +82,7 @@ internal static class GeotechnicalFunctions
                                       Runtime.Double.Sqrt(dWxy.Y / dArea));
         double step0 = 0.05;
 
-        if ((Runtime.Double.Abs(eccenter.X) / area.Y) + (Runtime.Double.Abs(eccenter.Y) / area.X) > 1d / 6)
+        if ((Runtime.Double.Abs(eccenter.X) / area.X) + (Runtime.Double.Abs(eccenter.Y) / area.Y) > 1d / 6)
         {
             if (!Runtime.Double.IsZero(eccenter.X) && !Runtime.Double.IsZero(eccenter.Y))
             {
@@ -293,7 +293,9 @@ internal static class GeotechnicalFunctions
                 if (   !Runtime.Double.IsEqual(cut1.Y, pressurePolygon[0].Y)
                     || !Runtime.Double.IsEqual(cut2.Y, pressurePolygon[0].Y))
                 {
-                    pressurePolygon.Add(new(-pressurePolygon[0].X, pressurePolygon[0].Y, GeotechnicalDesign.PressLo));
+                    pressurePolygon.Add(new(-pressurePolygon[0].X, pressurePolygon[0].Y,
+                        pressurePolygon[0].X > 0 ? (pressurePolygon[0].Y > 0 ? GeotechnicalDesign.PressLo : GeotechnicalDesign.PressLu)
+                                                 : (pressurePolygon[0].Y > 0 ? GeotechnicalDesign.PressRo : GeotechnicalDesign.PressRu)));
                 }
             }
 
@@ -303,7 +305,9 @@ internal static class GeotechnicalFunctions
                 if (Runtime.Double.IsEqual(cut1.Y, -pressurePolygon[0].Y)
                  || Runtime.Double.IsEqual(cut2.Y, -pressurePolygon[0].Y))
                 {
-                    pressurePolygon.Add(new(pressurePolygon[0].X, -pressurePolygon[0].Y, GeotechnicalDesign.PressRu));
+                    pressurePolygon.Add(new(pressurePolygon[0].X, -pressurePolygon[0].Y,
+                        pressurePolygon[0].X > 0 ? (pressurePolygon[0].Y > 0 ? GeotechnicalDesign.PressRu : GeotechnicalDesign.PressRo)
+                                                 : (pressurePolygon[0].Y > 0 ? GeotechnicalDesign.PressLu : GeotechnicalDesign.PressLo)));
                 }
             }
 

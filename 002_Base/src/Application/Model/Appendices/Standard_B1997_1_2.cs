@@ -314,7 +314,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Info.Add(("AStrich", Double.Round(AStrich()*10000, 2)));
                 vOut.Info.Add(("bStrich", Double.Round(bStrich()*100, 2)));
                 vOut.Info.Add(("lStrich", Double.Round(lStrich()*100, 2)));
-                vOut.Info.Add(("GammaStrich_u", Double.Round(GammaStrich(Standard.Ground.gamma_u), 2)));
+                vOut.Info.Add(("GammaStrich_u", Double.Round(GammaStrich(Ground.gamma_u), 2)));
                 vOut.Info.Add(("N_Gamma", Double.Round(N_Gamma(), 3)));
                 vOut.Info.Add(("N_Gamma0", Double.Round(N_Gamma0(), 2)));
                 vOut.Info.Add(("iGamma", Double.Round(iGamma(), 3)));
@@ -322,7 +322,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Info.Add(("t_", Double.Round(t_(), 1)));
                 vOut.Info.Add(("sGamma", Double.Round(sGamma(), 3)));
 
-                vOut.Info.Add(("GammaStrich_o", Double.Round(GammaStrich(Standard.Ground.gamma_o), 2)));
+                vOut.Info.Add(("GammaStrich_o", Double.Round(GammaStrich(Ground.gamma_o), 2)));
                 vOut.Info.Add(("d", Double.Round(d()*100, 2)));
                 vOut.Info.Add(("N_q", Double.Round(N_q(), 3)));
                 vOut.Info.Add(("N_q0", Double.Round(N_q0(), 2)));
@@ -331,7 +331,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Info.Add(("sq", Double.Round(sq(), 3)));
         
 
-                vOut.Info.Add(("c", Double.Round(Standard.Ground.c, 2)));
+                vOut.Info.Add(("c", Double.Round(Ground.c, 2)));
                 vOut.Info.Add(("N_c", Double.Round(N_c(), 3)));
                 vOut.Info.Add(("N_c0", Double.Round(N_c0(), 2)));
                 vOut.Info.Add(("ic", Double.Round(ic(), 3)));
@@ -354,7 +354,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         private bool BearingShortTerm(out double utilisationFactor)
         {
             utilisationFactor = 0.0;
-            if (Double.IsZero(Standard.Ground.cu))
+            if (Double.IsZero(Ground.cu))
             {
                 return false;
             }
@@ -392,12 +392,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Info.Add(("AStrich", Double.Round(AStrich() * 10000, 2)));
                 vOut.Info.Add(("bStrich", Double.Round(bStrich() * 100, 2)));
                 vOut.Info.Add(("lStrich", Double.Round(lStrich() * 100, 2)));
-                vOut.Info.Add(("GammaStrich_o", Double.Round(GammaStrich(Standard.Ground.gamma_o), 2)));
+                vOut.Info.Add(("GammaStrich_o", Double.Round(GammaStrich(Ground.gamma_o), 2)));
                 vOut.Info.Add(("d", Double.Round(d() * 100, 1)));
                 vOut.Info.Add(("N_q", Double.Round(N_q_u(), 3)));
 
 
-                vOut.Info.Add(("cu", Double.Round(Standard.Ground.cu, 3)));
+                vOut.Info.Add(("cu", Double.Round(Ground.cu, 3)));
                 vOut.Info.Add(("N_c", Double.Round(N_c_u(), 3)));
                 vOut.Info.Add(("N_c0", Double.Round(N_c0_u(), 2)));
                 vOut.Info.Add(("ic", Double.Round(ic_u(), 3)));
@@ -460,7 +460,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         private bool SlidingShortTerm(out double utilisationFactor)
         {
             utilisationFactor = 0.0;
-            if (Double.IsZero(Delta_s(Fk) * Standard.Ground.cu))
+            if (Double.IsZero(Delta_s(Fk) * Ground.cu))
             {
                 return false;
             }
@@ -578,12 +578,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         private bool Settlement(out double utilisationFactor)
         {
             utilisationFactor = 0.0;
-            if (Double.IsZero(Standard.Resistance.R_sges))
+            if (Double.IsZero(Resistance.R_sges))
             {
                 return false;
             }
 
-            utilisationFactor = Get_sges() / Standard.Resistance.R_sges;
+            utilisationFactor = Get_sges() / Resistance.R_sges;
 
             return true;
 
@@ -603,7 +603,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
                 vOut.Formula.Add(Double.Round(Get_sges() * 100, 2));
                 vOut.Formula.Add(" / ");
-                vOut.Formula.Add(Double.Round(Standard.Resistance.R_sges * 100, 2));
+                vOut.Formula.Add(Double.Round(Resistance.R_sges * 100, 2));
 
                 vOut.Info.Add(("s", Double.Round(Get_sges() * 100, 2)));
 
@@ -631,12 +631,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         private bool Rotation(out double utilisationFactor)
         {
             utilisationFactor = 0.0;
-            if (Double.IsZero(Standard.Resistance.R_rotation) || Double.IsZero(Double.Tan(Get_rotation())))
+            if (Double.IsZero(Resistance.R_rotation) || Double.IsZero(Double.Tan(Get_rotation())))
             {
                 return false;
             }
 
-            utilisationFactor = Double.Tan(Get_rotation()) / (1.0 / Standard.Resistance.R_rotation);
+            utilisationFactor = Double.Tan(Get_rotation()) / (1.0 / Resistance.R_rotation);
 
             return true;
 
@@ -659,12 +659,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Formula.Add("(1/");
                 vOut.Formula.Add(Double.Round(1.0 / Double.Tan(Get_rotation()),0));
                 vOut.Formula.Add(") / (1/");
-                vOut.Formula.Add(Double.Round(Standard.Resistance.R_rotation, 0));
+                vOut.Formula.Add(Double.Round(Resistance.R_rotation, 0));
                 vOut.Formula.Add(")");
 
 
                 vOut.Info.Add(("E_r", Double.Round(1.0/Double.Tan(Get_rotation()), 0)));
-                vOut.Info.Add(("R_r", Double.Round(Standard.Resistance.R_rotation, 0)));
+                vOut.Info.Add(("R_r", Double.Round(Resistance.R_rotation, 0)));
 
                 return true;
             }
@@ -758,12 +758,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         }
         private double BaseAngle()
         {
-            if(Standard.Geometry.BaseArea.IsNaN())
+            if(Geometry.BaseArea.IsNaN())
             {
                 throw new System.Exception("emty Plane");
             }
 
-            var n = Standard.Geometry.BaseArea.Normal * MakeXZ(Standard.Geometry.BaseArea.Normal);
+            var n = Geometry.BaseArea.Normal * MakeXZ(Geometry.BaseArea.Normal);
             var alpha0 = new Vector2(n.X, n.Z).Angle;
             return NormaliceAnglePlane(alpha0) - Double.HalfPI;
         }
@@ -817,10 +817,10 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         {
             Point3 pPlane = default;
 
-            var plane = Standard.Geometry.BaseArea;
-            plane.Intersect(new Point3(Standard.Geometry.foundation.X/2.0, -Standard.Geometry.foundation.Y / 2.0, - int.MaxValue), new Point3(Standard.Geometry.foundation.X / 2.0, -Standard.Geometry.foundation.Y / 2.0, int.MaxValue), ref pPlane);
+            var plane = Geometry.BaseArea;
+            plane.Intersect(new Point3(Geometry.foundation.X/2.0, -Geometry.foundation.Y / 2.0, - int.MaxValue), new Point3(Geometry.foundation.X / 2.0, -Geometry.foundation.Y / 2.0, int.MaxValue), ref pPlane);
             var z0 = -pPlane.Z;
-            return Double.Max(Double.Max(Standard.Geometry.dLH, Standard.Geometry.dLV), Double.Max(Standard.Geometry.dRH, z0));
+            return Double.Max(Double.Max(Geometry.dLH, Geometry.dLV), Double.Max(Geometry.dRH, z0));
 
 
         }
@@ -838,18 +838,18 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double XStrich()
         {
-            return Double.Max(Standard.Geometry.foundation.X - 2.0 * Double.Abs(e.X), 0.0);
+            return Double.Max(Geometry.foundation.X - 2.0 * Double.Abs(e.X), 0.0);
             
         }
 
         private double YStrich()
         {
-            return Double.Max(Standard.Geometry.foundation.Y - 2.0 * Double.Abs(e.Y), 0.0);
+            return Double.Max(Geometry.foundation.Y - 2.0 * Double.Abs(e.Y), 0.0);
         }
 
         private bool Is_bStrich_X()
         {
-            if(Standard.Geometry.Type == SpreadFoundation.Strip)
+            if(Geometry.Type == SpreadFoundation.Strip)
             {
                 return true;
             }
@@ -886,14 +886,14 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double F_t(Point3 F)
         {
-            var projection = MakeProjection(Standard.Geometry.BaseArea.Normal);
+            var projection = MakeProjection(Geometry.BaseArea.Normal);
             var F_p = (Vector3)(F * projection);
             return Double.Sqrt(Double.Pow(F_p .X, 2.0) + Double.Pow(F_p.Y, 2.0));
         }
 
         private double F_n(Point3 F)
         {
-            var projection = MakeProjection(Standard.Geometry.BaseArea.Normal);
+            var projection = MakeProjection(Geometry.BaseArea.Normal);
             var F_p = (Vector3)(F * projection);
             return F_p.Z;
         }
@@ -927,12 +927,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double R_Grk()
         {
-            return AStrich() * (GammaStrich(Standard.Ground.gamma_u) * bStrich() * N_Gamma() + GammaStrich(Standard.Ground.gamma_o) * d() * N_q() + Standard.Ground.c * N_c());
+            return AStrich() * (GammaStrich(Ground.gamma_u) * bStrich() * N_Gamma() + GammaStrich(Ground.gamma_o) * d() * N_q() + Ground.c * N_c());
         }
 
         private double R_Gruk()
         {
-            return AStrich() * (GammaStrich(Standard.Ground.gamma_o) * d() * N_q_u() + Standard.Ground.cu * N_c_u());
+            return AStrich() * (GammaStrich(Ground.gamma_o) * d() * N_q_u() + Ground.cu * N_c_u());
         }
 
         private double N_Gamma()
@@ -952,22 +952,22 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double N_q0()
         {
-            return (1.0 + Double.Sin(Standard.Ground.phi)) / (1.0 - Double.Sin(Standard.Ground.phi)) * Double.Pow(Double.e, Double.PI * Double.Tan(Standard.Ground.phi));
+            return (1.0 + Double.Sin(Ground.phi)) / (1.0 - Double.Sin(Ground.phi)) * Double.Pow(Double.e, Double.PI * Double.Tan(Ground.phi));
         }
 
         private double N_Gamma0()
         {
-            return (N_q0() - 1.0) * Double.Tan(Standard.Ground.phi);
+            return (N_q0() - 1.0) * Double.Tan(Ground.phi);
         }
 
         private double N_c0()
         {
-            return (N_q0() - 1.0) * (1.0 / Double.Tan(Standard.Ground.phi));
+            return (N_q0() - 1.0) * (1.0 / Double.Tan(Ground.phi));
         }
 
         private double N_q_u()
         {
-            return Double.Cos(Standard.Geometry.Beta);
+            return Double.Cos(Geometry.Beta);
         }
 
         private double N_c_u()
@@ -989,7 +989,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
             }
             else
             {
-                return Double.Cos(delta_s) * Double.Pow(1.0 - 2.29 * delta_s, 0.64 + 1.6 * Standard.Ground.phi);
+                return Double.Cos(delta_s) * Double.Pow(1.0 - 2.29 * delta_s, 0.64 + 1.6 * Ground.phi);
             }
         }
 
@@ -1002,7 +1002,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
             }
             else
             {
-                return Double.Cos(delta_s) * Double.Pow(1.0 - 1.4 * delta_s, 0.03 + 2.29 * Standard.Ground.phi);
+                return Double.Cos(delta_s) * Double.Pow(1.0 - 1.4 * delta_s, 0.03 + 2.29 * Ground.phi);
             }
         }
 
@@ -1013,13 +1013,13 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double ic_u()
         {
-            return 0.5 + 0.5 * Double.Pow(1 - F_t(Fk) / (AStrich() * Standard.Ground.cu), 0.5);
+            return 0.5 + 0.5 * Double.Pow(1 - F_t(Fk) / (AStrich() * Ground.cu), 0.5);
         }
         
 
         private double m(Point3 F)
         {
-            if(Standard.Geometry.Type == SpreadFoundation.Strip)
+            if(Geometry.Type == SpreadFoundation.Strip)
             {
                 return 2.0;
             }
@@ -1031,28 +1031,28 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double gGamma()
         {
-            return Double.Pow(1.0 - 0.5 * Double.Tan(Standard.Geometry.Beta), 6.0);
+            return Double.Pow(1.0 - 0.5 * Double.Tan(Geometry.Beta), 6.0);
         }
 
         private double gq()
         {
-            return Double.Pow(1.0 - Double.Tan(Standard.Geometry.Beta),1.9);
+            return Double.Pow(1.0 - Double.Tan(Geometry.Beta),1.9);
         }
 
         private double gc()
         {
-            return (N_q0() * Double.Pow(Double.e, -2.0 * Standard.Geometry.Beta * Double.Tan(Standard.Ground.phi)) - 1.0) / (N_q0() - 1.0);
+            return (N_q0() * Double.Pow(Double.e, -2.0 * Geometry.Beta * Double.Tan(Ground.phi)) - 1.0) / (N_q0() - 1.0);
         }
 
         private double gc_u()
         {
-            return 1.0 - 0.4 * Double.Tan(Standard.Geometry.Beta);
+            return 1.0 - 0.4 * Double.Tan(Geometry.Beta);
         }
 
 
         private double t_()
         {
-            return Double.Pow(Double.e, -2.58 * BaseAngle() * Double.Tan(Standard.Ground.phi));
+            return Double.Pow(Double.e, -2.58 * BaseAngle() * Double.Tan(Ground.phi));
         }
 
         private double tc_u()
@@ -1062,7 +1062,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double sGamma()
         {
-            if (lStrich() / bStrich() >= 5.0 || Standard.Geometry.Type == SpreadFoundation.Strip)
+            if (lStrich() / bStrich() >= 5.0 || Geometry.Type == SpreadFoundation.Strip)
             {
                 return 1.0;
             }
@@ -1074,19 +1074,19 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double sq()
         {
-            if (lStrich() / bStrich() >= 5.0 || Standard.Geometry.Type == SpreadFoundation.Strip)
+            if (lStrich() / bStrich() >= 5.0 || Geometry.Type == SpreadFoundation.Strip)
             {
                 return 1.0;
             }
             else
             {
-                return 1.0 + bStrich() / lStrich() * Double.Sin(Standard.Ground.phi);
+                return 1.0 + bStrich() / lStrich() * Double.Sin(Ground.phi);
             }
         }
 
         private double sc()
         {
-            if (lStrich() / bStrich() >= 5.0 || Standard.Geometry.Type == SpreadFoundation.Strip)
+            if (lStrich() / bStrich() >= 5.0 || Geometry.Type == SpreadFoundation.Strip)
             {
                 return 1.0;
             }
@@ -1098,7 +1098,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double sc_u()
         {
-            if (lStrich() / bStrich() >= 5.0 || Standard.Geometry.Type == SpreadFoundation.Strip)
+            if (lStrich() / bStrich() >= 5.0 || Geometry.Type == SpreadFoundation.Strip)
             {
                 return 1.0;
             }
@@ -1112,7 +1112,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double R_Gld()
         {
-            return F_n(Fk)*Double.Tan(Standard.Ground.delta_k)/GammaR_Gl();
+            return F_n(Fk)*Double.Tan(Ground.delta_k)/GammaR_Gl();
         }
 
         private double R_pd()
@@ -1126,12 +1126,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         }
         private double R_Gld_ShortTerm()
         {
-            return AStrich() * Standard.Ground.cu / GammaR_Gl();
+            return AStrich() * Ground.cu / GammaR_Gl();
         }
 
         private double E_ep()
         {
-            return Double.Abs(e_p.X) / Standard.Geometry.foundation.X + Double.Abs(e_p.Y) / Standard.Geometry.foundation.Y;
+            return Double.Abs(e_p.X) / Geometry.foundation.X + Double.Abs(e_p.Y) / Geometry.foundation.Y;
         }
 
         private double R_ep()
@@ -1141,7 +1141,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double E_e()
         {
-            return Double.Pow(Double.Abs(e.X) / Standard.Geometry.foundation.X, 2.0) + Double.Pow(Double.Abs(e.Y) / Standard.Geometry.foundation.Y, 2.0); ;
+            return Double.Pow(Double.Abs(e.X) / Geometry.foundation.X, 2.0) + Double.Pow(Double.Abs(e.Y) / Geometry.foundation.Y, 2.0); ;
 
         }
 
@@ -1230,7 +1230,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                     setlementList = setlementList.Select(setlement =>
                     {
 
-                        return (setlement.Item1, setlement.Item2 + SigmaZ(XStrich(), YStrich(), new Point2(setlement.Item1.X - e.X, setlement.Item1.Y - e.Y), tG, setlement.Item1.Z) / Standard.Ground.EStern * deltaZ);
+                        return (setlement.Item1, setlement.Item2 + SigmaZ(XStrich(), YStrich(), new Point2(setlement.Item1.X - e.X, setlement.Item1.Y - e.Y), tG, setlement.Item1.Z) / Ground.EStern * deltaZ);
                     }).ToList();
                 } while ((sigmaZ1 * 0.2) < sigmaz);
                 
@@ -1246,12 +1246,12 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double SigmaV()
         {
-            return GammaStrich(Standard.Ground.gamma_o)*d()+ this.sigmaV;
+            return GammaStrich(Ground.gamma_o)*d()+ this.sigmaV;
         }
 
         private double SigmaZ1(double z)
         {
-            return SigmaV() + GammaStrich(Standard.Ground.gamma_u) * z;
+            return SigmaV() + GammaStrich(Ground.gamma_u) * z;
         }
 
         private double Sigma0()
@@ -1367,7 +1367,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private void TopplingGraphic(pritaro.GeotechnicalDesign.Export.VerificationGraphicOut vOut)
         {
-            if (Standard.Geometry.Type == SpreadFoundation.Pad)
+            if (Geometry.Type == SpreadFoundation.Pad)
             {
                 CoreGraphicPad(vOut, Double.Sqrt(R_e()));
             }
@@ -1381,7 +1381,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
             
 
-            BearingPressure(Standard.Geometry.foundation, Fk.Z, e, out var _, out var pressurePoints);
+            BearingPressure(Geometry.foundation, Fk.Z, e, out var _, out var pressurePoints);
 
             pressurePoints.ForEach(p =>
             {
@@ -1393,7 +1393,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private void TopplingPermanentGraphic(pritaro.GeotechnicalDesign.Export.VerificationGraphicOut vOut)
         {
-            if (Standard.Geometry.Type == SpreadFoundation.Pad)
+            if (Geometry.Type == SpreadFoundation.Pad)
             {
                 CoreGraphicPad(vOut, R_ep());
             }
@@ -1405,7 +1405,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
 
          
-            BearingPressure(Standard.Geometry.foundation, Fk_p.Z, e_p, out var _, out var pressurePoints);
+            BearingPressure(Geometry.foundation, Fk_p.Z, e_p, out var _, out var pressurePoints);
 
             pressurePoints.ForEach(p =>
             {
@@ -1419,17 +1419,17 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         {
         
 
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Standard.Geometry.Foundation.X * r_e,2), 0.0));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(0.0, Double.Round(Standard.Geometry.Foundation.Y * r_e, 2)));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Standard.Geometry.Foundation.X * r_e, 2), 0.0));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(0.0, Double.Round(-Standard.Geometry.Foundation.Y * r_e, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Geometry.Foundation.X * r_e,2), 0.0));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(0.0, Double.Round(Geometry.Foundation.Y * r_e, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Geometry.Foundation.X * r_e, 2), 0.0));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(0.0, Double.Round(-Geometry.Foundation.Y * r_e, 2)));
         }
         private void CoreGraphicStrip(pritaro.GeotechnicalDesign.Export.VerificationGraphicOut vOut, double r_e)
         {
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Standard.Geometry.Foundation.X * r_e, 2), Double.Round(-Standard.Geometry.Foundation.Y / 2.0, 2)));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Standard.Geometry.Foundation.X * r_e, 2), Double.Round(Standard.Geometry.Foundation.Y / 2.0, 2)));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Standard.Geometry.Foundation.X * r_e,2), Double.Round(Standard.Geometry.Foundation.Y / 2.0, 2)));
-            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Standard.Geometry.Foundation.X * r_e, 2), Double.Round(-Standard.Geometry.Foundation.Y / 2.0, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Geometry.Foundation.X * r_e, 2), Double.Round(-Geometry.Foundation.Y / 2.0, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(Geometry.Foundation.X * r_e, 2), Double.Round(Geometry.Foundation.Y / 2.0, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Geometry.Foundation.X * r_e,2), Double.Round(Geometry.Foundation.Y / 2.0, 2)));
+            vOut.Graphic.Area.Add(new pritaro.GeotechnicalDesign.Import.P2(Double.Round(-Geometry.Foundation.X * r_e, 2), Double.Round(-Geometry.Foundation.Y / 2.0, 2)));
         }
 
         private void SettlementGraphic(pritaro.GeotechnicalDesign.Export.VerificationGraphicOut vOut)

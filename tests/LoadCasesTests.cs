@@ -77,6 +77,17 @@ public class LoadCasesTests
         Assert.Equal("EQU|STR|char|quasi permanent|permanentLoad|imposedLoad|total", Labels(xml, "//StatusCase/Combinations/@Label"));
     }
 
+    [Fact]
+    public void LoadsKeepTheInfluenceTheyAreGiven()
+    {
+        Assert.True(new InputConcentratedLoad("L2", "1", "office", LoadTyp.B, 10, "2.5", Source.first, true).Influence);
+        Assert.True(new InputLineLoad("L3", "1", "snow", LoadTyp.snow, 2, "0", "infinite", Source.first, true).Influence);
+        Assert.True(new InputLineLoad("L3", "1", "snow", LoadTyp.snow, 2, 3, "0", "infinite", Source.first, true).Influence);
+        var load = new InputConcentratedLoad();
+        load.setLoad("1", 10, "2.5", true);
+        Assert.True(load.Influence);
+    }
+
     [Theory]
     [InlineData("EN1990", "ShearForceReduction=\"off\"|Label=\"quasi permanent\"", "Label=\"freq\"")]
     [InlineData("EN1993", "Label=\"freq\"", "ShearForceReduction")]
@@ -131,6 +142,30 @@ public class LoadCasesTests
         Assert.Equal("L1|L2|L3|L4", Labels(xml, "/pritaro/Lastfälle/Lastfall[@Name='LF1']/Gruppen/Gruppe/@Lasten"));
         Assert.Equal("Normal|Brand", Labels(xml, "/pritaro/Zustände/Zustand/@Typ"));
         Assert.Equal(11, xml.SelectNodes("/pritaro/Zustände/Zustand[@Name='Z2']/Kombinationen/Kombination")!.Count);
+    }
+
+    [Fact]
+    public void PritaroXmlEarthPressureStaysEarthPressure()
+    {
+        var input = Xml(Samples.Read("loadcases-pritaro.xml"));
+        var l3 = input.SelectSingleNode("/pritaro/Lasten/Last[@Name='L3']")!;
+        l3.SelectSingleNode("Art")!.InnerText = "Erddruck";
+        l3.AppendChild(input.CreateElement("Ort"))!.InnerText = "links";
+
+        Assert.IsType<InputEarthPressure>(InputPritaroXml.Loads(input)[2]);
+    }
+
+    [Fact]
+    public void PritaroXmlKeepsTheTwoWindGroupsOfALoadCaseApart()
+    {
+        var json = JsonNode.Parse(new Actions(Samples.Read("loadcases.json")).GetJsonStr())!;
+        var loadCases = json["pritaro"]!["LoadCases"]!["LoadCases"]!["LoadCase"]!.AsArray();
+        loadCases[0]!["LoadGroups"]!["Groups"]!.AsArray().Add(loadCases[1]!["LoadGroups"]!["Groups"]![3]!.DeepClone());
+
+        var xml = Xml(new Actions(json.ToJsonString()).GetXmlStrPritaro());
+
+        Assert.Equal("Ständig|Nutzlast|Schnee|Wind Grp.1|Wind Grp.2", Labels(xml, "//Lastfall[@Name='LF1']//Gruppe/@WirkungsArt"));
+        Assert.Equal("L1|L2|L3|L4|L5", Labels(xml, "//Lastfall[@Name='LF1']//Gruppe/@Lasten"));
     }
 
     [Fact]

@@ -69,7 +69,7 @@ namespace Melvavo.pritaro.LoadCases
                             else if (node.SelectSingleNode("Art") != null)
                             {
                                 if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "earthpressure") load = EartPressure(node, category);
-                                if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "lineload" || Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "earthpressure")
+                                if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "lineload")
                                 {
                                     if (node.SelectNodes("Abstand")!.Count > 1)
                                     {

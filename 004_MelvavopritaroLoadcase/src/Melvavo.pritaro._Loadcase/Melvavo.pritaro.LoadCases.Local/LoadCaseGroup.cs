@@ -109,11 +109,12 @@ namespace Melvavo.pritaro.LoadCases
             var tempGroups = new List<LoadCaseGroup>();
             var allTypes = (ActionTyp[])Enum.GetValues(typeof(ActionTyp));
             foreach (ActionTyp type in allTypes)
+            foreach (Source source in (Source[])Enum.GetValues(typeof(Source)))
             {
                 var localGroup = new LoadCaseGroup();
                 this.Groups.ForEach(Group =>
                 {
-                    if (Group.Typ == type)
+                    if (Group.Typ == type && (type == ActionTyp.W ? Group.Source == source : source == Source.first))
                     {
                         if (localGroup.LoadId == "") localGroup = Group.DeepCopy();
                         else localGroup.LoadId = localGroup.LoadId + "," + Group.LoadId;

@@ -8,7 +8,7 @@ namespace Melvavo.pritaro.Load
 
         public InputConcentratedLoad(string id, string reference, string label, LoadTyp loadTyp, double size, string pos, Source group = Source.first, bool influence = false)
         {
-            setLoad(id, reference, label, loadTyp, size, pos, group);
+            setLoad(id, reference, label, loadTyp, size, pos, group, influence);
         }
 
         public string Pos { get; set; }
@@ -26,6 +26,7 @@ namespace Melvavo.pritaro.Load
         {
             Pos = pos;
             Reference = reference;
+            Influence = influence;
             Variations = getvariations(Name);
             setLoad(size, 0);
         }

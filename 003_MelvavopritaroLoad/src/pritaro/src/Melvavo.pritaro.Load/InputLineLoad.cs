@@ -10,11 +10,11 @@ namespace Melvavo.pritaro.Load
         }
         public InputLineLoad(string id, string reference, string label, LoadTyp loadTyp, double size, string pos, string length, Source group = Source.first, bool influence = false)
         {
-            setLoad(id, reference, label, loadTyp, size, size, pos, length, group, false);
+            setLoad(id, reference, label, loadTyp, size, size, pos, length, group, influence);
         }
         public InputLineLoad(string id, string reference, string label, LoadTyp loadTyp, double size, double sizeEnd, string pos, string length, Source group = Source.first, bool influence = false)
         {
-            setLoad(id, reference, label, loadTyp, size, sizeEnd, pos, length, group, false);
+            setLoad(id, reference, label, loadTyp, size, sizeEnd, pos, length, group, influence);
         }
         public double SizeEnd { get; set; }
         public string Length
@@ -50,7 +50,7 @@ namespace Melvavo.pritaro.Load
             SizeEnd = sizeEnd;
             Length = length;
             Influence = influence;
-            setLoad(reference, size, pos, false);
+            setLoad(reference, size, pos, influence);
         }
 
 

@@ -56,15 +56,15 @@ public class GeotechnicalDesign
             var ground = gIn.Ground.Get();
             var geometry = gIn.Geometry.Get();
             var resistance = gIn.Resistance.Get();
-            gIn.Verification.ForEach(verifivcation =>
+            gIn.Verification.ForEach(verification =>
             {
                 Standard geotechnicalStandard = NewStandard(gIn.Standard);
                 geotechnicalStandard.Ground = ground;
                 geotechnicalStandard.Geometry = geometry;
                 geotechnicalStandard.Resistance = resistance;
-                geotechnicalStandard.VerificationName = verifivcation.Name;
-                geotechnicalStandard.VerificationGroup = verifivcation.Group;
-                geotechnicalStandard.Load(verifivcation);
+                geotechnicalStandard.VerificationName = verification.Name;
+                geotechnicalStandard.VerificationGroup = verification.Group;
+                geotechnicalStandard.Load(verification);
                 geotechnicalStandard.VerificationIds = gIn.VerificationIds;
                 geotechnicalStandards.Add(geotechnicalStandard);
             });

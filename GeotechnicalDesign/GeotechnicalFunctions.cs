@@ -330,20 +330,20 @@ internal static class GeotechnicalFunctions
             if (pressurePolygon[i].X > 0 && pressurePolygon[i].Y > 0) { angle[i] = Runtime.Double.Abs(Runtime.Double.Atan(pressurePolygon[i].Y / pressurePolygon[i].X)); }
             if (pressurePolygon[i].X < 0 && pressurePolygon[i].Y > 0) { angle[i] = Runtime.Double.PI - Runtime.Double.Abs(Runtime.Double.Atan(pressurePolygon[i].Y / pressurePolygon[i].X)); }
             if (pressurePolygon[i].X < 0 && pressurePolygon[i].Y < 0) { angle[i] = Runtime.Double.PI + Runtime.Double.Abs(Runtime.Double.Atan(pressurePolygon[i].Y / pressurePolygon[i].X)); }
-            if (pressurePolygon[i].X > 0 && pressurePolygon[i].Y < 0) { angle[i] = 2 * Runtime.Double.PI - Runtime.Double.Abs(Runtime.Double.Atan(pressurePolygon[i].Y / pressurePolygon[i].X)); }
+            if (pressurePolygon[i].X > 0 && pressurePolygon[i].Y < 0) { angle[i] = Runtime.Double.TwoPI - Runtime.Double.Abs(Runtime.Double.Atan(pressurePolygon[i].Y / pressurePolygon[i].X)); }
             if (pressurePolygon[i].X > 0 && pressurePolygon[i].Y == 0) { angle[i] = 0; }
-            if (pressurePolygon[i].X == 0 && pressurePolygon[i].Y > 0) { angle[i] = Runtime.Double.PI / 2; }
+            if (pressurePolygon[i].X == 0 && pressurePolygon[i].Y > 0) { angle[i] = Runtime.Double.HalfPI; }
             if (pressurePolygon[i].X < 0 && pressurePolygon[i].Y == 0) { angle[i] = Runtime.Double.PI; }
             if (pressurePolygon[i].X == 0 && pressurePolygon[i].Y < 0) { angle[i] = Runtime.Double.PI * 1.5; }
         }
 
         for (int i = 0; i < size; i++)
         {
-            if (eccenter.X < 0 && eccenter.Y >= 0) { angle[i] -= 0.5 * Runtime.Double.PI; }
+            if (eccenter.X < 0 && eccenter.Y >= 0) { angle[i] -= Runtime.Double.HalfPI; }
             else if (eccenter.X < 0 && eccenter.Y < 0) { angle[i] -= Runtime.Double.PI; }
             else if (eccenter.X >= 0 && eccenter.Y < 0) { angle[i] -= 1.5 * Runtime.Double.PI; }
 
-            if (angle[i] < 0) { angle[i] += 2 * Runtime.Double.PI; }
+            if (angle[i] < 0) { angle[i] += Runtime.Double.TwoPI; }
         }
 
         //Reihenfolge festlegen

@@ -47,8 +47,8 @@ internal static class IoPritaroXml
   /// </summary>
   internal static string Write(string inputXmlStr, GeotechnicalOut geotechnicalOut)
   {
-    // Dateilstufen bestimmen
-    var verificationsNew = Dateilstufen(geotechnicalOut);
+    // Detailstufen bestimmen
+    var verificationsNew = Detailstufen(geotechnicalOut);
 
     var inputXML = new XmlDocument();
     inputXML.LoadXml(inputXmlStr);
@@ -98,18 +98,18 @@ internal static class IoPritaroXml
     {
       string lastKombination = "";
 
-      var xmlErgsBodi = inputXml.SelectNodes("/pritaro/Nachweise[not(@Name)]/Zustand[1]/Nachweis[@Typ='TragsicherheitEC7' and @Dir='1' and @MinMax='Max']");
-      if (xmlErgsBodi == null)
+      var xmlNachweise = inputXml.SelectNodes("/pritaro/Nachweise[not(@Name)]/Zustand[1]/Nachweis[@Typ='TragsicherheitEC7' and @Dir='1' and @MinMax='Max']");
+      if (xmlNachweise == null)
         return nachweise;
-      foreach (XmlNode xmlErgBodi in xmlErgsBodi)
+      foreach (XmlNode xmlNachweis in xmlNachweise)
       {
-        if (xmlErgBodi.Attributes == null) continue;
-        if (lastKombination == xmlErgBodi.Attributes.GetNamedItem("Kombination")?.Value) continue;
+        if (xmlNachweis.Attributes == null) continue;
+        if (lastKombination == xmlNachweis.Attributes.GetNamedItem("Kombination")?.Value) continue;
 
-        var selectedCase = xmlErgBodi.Attributes.GetNamedItem("Name")?.Value;
-        var dir = xmlErgBodi.Attributes.GetNamedItem("Dir")?.Value;
+        var selectedCase = xmlNachweis.Attributes.GetNamedItem("Name")?.Value;
+        var dir = xmlNachweis.Attributes.GetNamedItem("Dir")?.Value;
 
-        lastKombination = xmlErgBodi.Attributes.GetNamedItem("Kombination")?.Value;
+        lastKombination = xmlNachweis.Attributes.GetNamedItem("Kombination")?.Value;
         var xmlErgKombi = inputXml.SelectSingleNode("/pritaro/Grundbau[1]/Zustand[1]/Statik/Kombination[@Name='" + lastKombination + "']");
         var xmlErgKombi_OF = inputXml.SelectSingleNode("/pritaro/Grundbau[1]/Zustand[1]/Statik/Kombination[@Name='" + lastKombination + "-OF']");
         var xmlErgKombi_OFständig = inputXml.SelectSingleNode("/pritaro/Grundbau[1]/Zustand[1]/Statik/Kombination[@Name='" + lastKombination + "-OFständig']");
@@ -201,39 +201,39 @@ internal static class IoPritaroXml
     M = new Point2(my, mx);
   }
 
-  private static GeometryIn Geometrie(XmlDocument inputXMl)
+  private static GeometryIn Geometrie(XmlDocument inputXml)
   {
     var gIn = new GeometryIn();
 
     try
     {
-      var x = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Plattensystem/LängeX")?.InnerText, _fmt);
+      var x = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Plattensystem/LängeX")?.InnerText, _fmt);
 
-      var y = 100d; // muss positiv sein, weil sonst in VerificationDesignDesigingSituationDesign.Fno im PlaneGeometricEntitiesDesignSituation.Create(Point2 pt, Point2 size) die Exception wirft
+      var y = 100d; // muss positiv sein, sonst entsteht keine Sohlfläche (Geometry.BaseArea)
       var foundationType = "strip";
-      if (inputXMl.SelectSingleNode("/pritaro/Plattensystem/@Typ")?.Value == "Punkt")
+      if (inputXml.SelectSingleNode("/pritaro/Plattensystem/@Typ")?.Value == "Punkt")
       {
-        y = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Plattensystem/LängeY")?.InnerText, _fmt);
+        y = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Plattensystem/LängeY")?.InnerText, _fmt);
         foundationType = "pad";
       }
 
       gIn.FoundationType = foundationType;
       gIn.Size = new P2(x, y);
 
-      double h1 = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Plattensystem/h")?.InnerText, _fmt);
+      double h1 = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Plattensystem/h")?.InnerText, _fmt);
       double h2 = h1;
-      if (inputXMl.SelectSingleNode("/pritaro/Plattensystem/Fundament") != null)
-        h2 = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Plattensystem/Fundament/h")?.InnerText, _fmt);
+      if (inputXml.SelectSingleNode("/pritaro/Plattensystem/Fundament") != null)
+        h2 = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Plattensystem/Fundament/h")?.InnerText, _fmt);
 
-      double hl = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/ht")?.InnerText, _fmt) + h1;
-      double hr = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/ht")?.InnerText, _fmt) + h2;
+      double hl = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/ht")?.InnerText, _fmt) + h1;
+      double hr = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/ht")?.InnerText, _fmt) + h2;
 
       gIn.EmbedmentDepth.LeftRear = hl;
 
       gIn.EmbedmentDepth.RightRear = hr;
       gIn.EmbedmentDepth.LeftFront = hl;
 
-      gIn.AngleOfGround = Convert.ToDouble(inputXMl.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/Winkel")?.InnerText, _fmt);
+      gIn.AngleOfGround = Convert.ToDouble(inputXml.SelectSingleNode("/pritaro/Gelände/Kanten[@Seite = 'Luft']/Kante/Winkel")?.InnerText, _fmt);
     }
     catch
     {
@@ -310,18 +310,18 @@ internal static class IoPritaroXml
     return nachweisIDs;
   }
 
-  private static SortedDictionary<string, Tuple<VerificationOut, string, string, int>> Dateilstufen(GeotechnicalOut geotechnicalOut)
+  private static SortedDictionary<string, Tuple<VerificationOut, string, string, int>> Detailstufen(GeotechnicalOut geotechnicalOut)
   {
-    //name+Type - VerificationOut - name - type - Dateilstufe
+    //name+Type - VerificationOut - name - type - Detailstufe
     var verifications = new Dictionary<string, Tuple<VerificationOut, string, string, int>>();
 
     foreach (VerificationOut verification in geotechnicalOut.Verification)
     {
-      // Dateilstufe L
+      // Detailstufe L
       var verificationNew = new Tuple<VerificationOut, string, string, int>(verification, verification.Name, verification.Type, DetailstufeL + Detailstufe4 + Detailstufe7);
       verifications[verification.Name + verification.Type] = verificationNew;
 
-      // Dateilstufe 3+6 Ganze Grundbruchnachweise
+      // Detailstufe 3+6 Ganze Grundbruchnachweise
       if (verification.Type == "Bearing" || verification.Type == "BearingShortTerm")
       {
         AddNachweis(verification.Name + "TotalBearing", verification.Name, verification.Type, verification, Detailstufe3 + Detailstufe6, ref verifications);
@@ -342,7 +342,7 @@ internal static class IoPritaroXml
         AddNachweis(verification.Name + "TotalServiceabilityLimitStateDesign", verification.Name, verification.Type, verification, Detailstufe3 + Detailstufe6, ref verifications);
       }
 
-      // Dateilstufe 2+5 Grenzzustände Tragsicherheit und Gebrauchstauglichkeit
+      // Detailstufe 2+5 Grenzzustände Tragsicherheit und Gebrauchstauglichkeit
       if (verification.Type == "Bearing" || verification.Type == "BearingShortTerm" || verification.Type == "Sliding" || verification.Type == "SlidingShortTerm" || verification.Type == "Toppling" || verification.Type == "TopplingPermanent")
       {
         AddNachweis("UltimateLimitStateDesign", verification.Name, verification.Type, verification, Detailstufe2 + Detailstufe5, ref verifications);
@@ -353,14 +353,14 @@ internal static class IoPritaroXml
         AddNachweis("ServiceabilityLimitStateDesign", verification.Name, verification.Type, verification, Detailstufe2 + Detailstufe5, ref verifications);
       }
 
-      // Dateilstufe 1 Flachgründung
+      // Detailstufe 1 Flachgründung
       if (verification.Type == "Bearing" || verification.Type == "BearingShortTerm" || verification.Type == "Sliding" || verification.Type == "SlidingShortTerm" || verification.Type == "Toppling" || verification.Type == "TopplingPermanent" || verification.Type == "Settlement" || verification.Type == "Rotation")
       {
         AddNachweis("SpreadFoundations", verification.Name, verification.Type, verification, Detailstufe1, ref verifications);
       }
     }
 
-    //Zusammenführung gleiche Dateilstufen / Zusammenzählen der Anzahl der Ausgaben aller Nachweise
+    //Zusammenführung gleiche Detailstufen / Zusammenzählen der Anzahl der Ausgaben aller Nachweise
     var verificationsNew = new SortedDictionary<string, Tuple<VerificationOut, string, string, int>>();
     foreach (var verification in verifications)
     {

@@ -24,7 +24,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
 
         private double tG;
-        private List<(Point3, double)> setlementList;
+        private List<(Point3, double)> settlementList;
 
 
         //Action
@@ -338,14 +338,14 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                 vOut.Info.Add(("gc", Double.Round(gc(), 1)));
                 vOut.Info.Add(("sc", Double.Round(sc(), 3)));
 
-                vOut.Info.Add(("delta_sk", Melvavo.Runtime.Double.Round(Melvavo.Runtime.Double.ToDeg(Delta_s(this.Fk)), 2)));
+                vOut.Info.Add(("delta_sk", Double.Round(Double.ToDeg(Delta_s(this.Fk)), 2)));
                 vOut.Info.Add(("mk", Double.Round(m(this.Fk), 3)));
-                vOut.Info.Add(("k", Melvavo.Runtime.Double.Round(Melvavo.Runtime.Double.ToDeg(KAngle(this.Fk)), 2)));
+                vOut.Info.Add(("k", Double.Round(Double.ToDeg(KAngle(this.Fk)), 2)));
 
 
                 BearingGraphic((pritaro.GeotechnicalDesign.Export.VerificationGraphicOut)vOut);
 
-                return true; ;
+                return true;
             }
             return false;
 
@@ -408,7 +408,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
                 BearingGraphic((pritaro.GeotechnicalDesign.Export.VerificationGraphicOut)vOut);
 
-                return true; ;
+                return true;
             }
             return false;
         }
@@ -765,7 +765,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
             var n = Geometry.BaseArea.Normal * MakeXZ(Geometry.BaseArea.Normal);
             var alpha0 = new Vector2(n.X, n.Z).Angle;
-            return NormaliceAnglePlane(alpha0) - Double.HalfPI;
+            return NormalizeAnglePlane(alpha0) - Double.HalfPI;
         }
 
 
@@ -1141,7 +1141,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
         private double E_e()
         {
-            return Double.Pow(Double.Abs(e.X) / Geometry.foundation.X, 2.0) + Double.Pow(Double.Abs(e.Y) / Geometry.foundation.Y, 2.0); ;
+            return Double.Pow(Double.Abs(e.X) / Geometry.foundation.X, 2.0) + Double.Pow(Double.Abs(e.Y) / Geometry.foundation.Y, 2.0);
 
         }
 
@@ -1164,7 +1164,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
             Get_tG();
             var s = double.PositiveInfinity;
 
-            setlementList.ForEach(settlement =>
+            settlementList.ForEach(settlement =>
             {
                 if (settlement.Item1.Flags == GeotechnicalDesign.PressK)
                 {
@@ -1180,24 +1180,24 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         {
             Get_tG();
             var pl = new Plane3();
-            if (setlementList.Count > 2)
+            if (settlementList.Count > 2)
             {
 
-                pl = new Plane3(new Point3(setlementList[0].Item1.X, setlementList[0].Item1.Y, setlementList[0].Item2),
-                                               new Point3(setlementList[1].Item1.X, setlementList[1].Item1.Y, setlementList[1].Item2),
-                                               new Point3(setlementList[2].Item1.X, setlementList[2].Item1.Y, setlementList[2].Item2));
+                pl = new Plane3(new Point3(settlementList[0].Item1.X, settlementList[0].Item1.Y, settlementList[0].Item2),
+                                               new Point3(settlementList[1].Item1.X, settlementList[1].Item1.Y, settlementList[1].Item2),
+                                               new Point3(settlementList[2].Item1.X, settlementList[2].Item1.Y, settlementList[2].Item2));
 
             }
             var n = pl.Normal * MakeXZ(pl.Normal);
             var alpha0 = new Vector2(n.X, n.Z).Angle;
-            return Double.HalfPI - Double.Abs(NormaliceAnglePlane(alpha0));
+            return Double.HalfPI - Double.Abs(NormalizeAnglePlane(alpha0));
         }
 
 
 
         private void calcSettlementListAnd_tG()
         {
-            setlementList = new List<(Point3, double)>();
+            settlementList = new List<(Point3, double)>();
             if (!Double.IsZero(XStrich() * YStrich()))
             {
                 var deltaZ = Double.Min(XStrich(), YStrich()) * 2.0 / 100.0;
@@ -1214,7 +1214,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
 
                 pressurePoints.ForEach(p =>
                 {
-                    setlementList.Add((p, 0.0));
+                    settlementList.Add((p, 0.0));
                 });
 
 
@@ -1227,10 +1227,10 @@ namespace Melvavo.pritaro.GeotechnicalDesign
                     sigmaz = SigmaZ(XStrich(), YStrich(), new Point2(K().X , K().Y) , tG, Sigma0());
 
 
-                    setlementList = setlementList.Select(setlement =>
+                    settlementList = settlementList.Select(settlement =>
                     {
 
-                        return (setlement.Item1, setlement.Item2 + SigmaZ(XStrich(), YStrich(), new Point2(setlement.Item1.X - e.X, setlement.Item1.Y - e.Y), tG, setlement.Item1.Z) / Ground.EStern * deltaZ);
+                        return (settlement.Item1, settlement.Item2 + SigmaZ(XStrich(), YStrich(), new Point2(settlement.Item1.X - e.X, settlement.Item1.Y - e.Y), tG, settlement.Item1.Z) / Ground.EStern * deltaZ);
                     }).ToList();
                 } while ((sigmaZ1 * 0.2) < sigmaz);
                 
@@ -1312,29 +1312,29 @@ namespace Melvavo.pritaro.GeotechnicalDesign
             return Matrix4.MakeRotateX(rotateX) * Matrix4.MakeRotateY(rotateY);
         }
 
-        internal double NormaliceAngle(double angle)
+        internal double NormalizeAngle(double angle)
         {
             if (angle > Double.PI)
             {
-                angle = NormaliceAngle(angle - Double.TwoPI);
+                angle = NormalizeAngle(angle - Double.TwoPI);
             }
             else if (angle <= -Double.PI)
             {
-                angle = NormaliceAngle(angle + Double.TwoPI);
+                angle = NormalizeAngle(angle + Double.TwoPI);
             }
             return angle;
         }
 
 
-        internal double NormaliceAnglePlane(double angle)
+        internal double NormalizeAnglePlane(double angle)
         {
             if (angle >= Double.PI)
             {
-                angle = NormaliceAnglePlane(angle - Double.PI);
+                angle = NormalizeAnglePlane(angle - Double.PI);
             }
             else if (angle < 0.0)
             {
-                angle = NormaliceAnglePlane(angle + Double.PI);
+                angle = NormalizeAnglePlane(angle + Double.PI);
             }
             return angle;
         }
@@ -1436,7 +1436,7 @@ namespace Melvavo.pritaro.GeotechnicalDesign
         {
             Get_tG();
 
-            setlementList.ForEach(settlement =>
+            settlementList.ForEach(settlement =>
             {
                 if (settlement.Item1.Flags == GeotechnicalDesign.PressK)
                 {

@@ -63,9 +63,9 @@ namespace Melvavo.pritaro.LoadCases
             this.Set(loads, standard);
             this.Set(statuses, standard);
         }
-        internal void SetActions(List<StatusCase> pStatusCases, List<LoadCase> pLloadCases)
+        internal void SetActions(List<StatusCase> pStatusCases, List<LoadCase> pLoadCases)
         {
-            this.loadCases = pLloadCases;
+            this.loadCases = pLoadCases;
             this.statusCases = pStatusCases;
         }
 
@@ -101,17 +101,17 @@ namespace Melvavo.pritaro.LoadCases
                 }
             }
         }
-        internal void SetActions(string Str)
+        internal void SetActions(string inputStr)
         {
-            if (Str.StartsWith('<'))
+            if (inputStr.StartsWith('<'))
             {
                 System.Xml.XmlDocument xmldat = new System.Xml.XmlDocument();
-                xmldat.LoadXml(Str);
+                xmldat.LoadXml(inputStr);
                 this.SetActions(xmldat);
             }
             else
             {
-                JsonDocument doc = JsonDocument.Parse(Str);
+                JsonDocument doc = JsonDocument.Parse(inputStr);
                 this.SetActions(doc);
             }
 

@@ -120,13 +120,13 @@ namespace Melvavo.pritaro.LoadCases
                                 string posX = childJE.GetString();
                                 string posY = "";
                                 double action = 0;
-                                double lenghtX = 0;
-                                double lenghtY = 0;
+                                double lengthX = 0;
+                                double lengthY = 0;
                                 if (loadChildJE.TryGetProperty("Action", out childJE)) { action = childJE.GetDouble(); }
                                 if (loadChildJE.TryGetProperty("PosY", out childJE)) { posY = childJE.GetString(); }
-                                if (loadChildJE.TryGetProperty("LenthX", out childJE)) { lenghtX = childJE.GetDouble(); }
-                                if (loadChildJE.TryGetProperty("LenthY", out childJE)) { lenghtY = childJE.GetDouble(); }
-                                loads.Add(new InputDistributedLoad(id, field, label, typ, action, posX, posY, lenghtX, lenghtY, group));
+                                if (loadChildJE.TryGetProperty("LenthX", out childJE)) { lengthX = childJE.GetDouble(); }
+                                if (loadChildJE.TryGetProperty("LenthY", out childJE)) { lengthY = childJE.GetDouble(); }
+                                loads.Add(new InputDistributedLoad(id, field, label, typ, action, posX, posY, lengthX, lengthY, group));
                             }
                         }
                     }

@@ -68,7 +68,7 @@ namespace Melvavo.pritaro.LoadCases
                             else if (node.SelectSingleNode("Fz") != null) load = Force(node, category);
                             else if (node.SelectSingleNode("Art") != null)
                             {
-                                if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "earthpressure") load = EartPressure(node, category);
+                                if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "earthpressure") load = EarthPressure(node, category);
                                 if (Translation.Key(node.SelectSingleNode("Art")!.InnerText) == "lineload")
                                 {
                                     if (node.SelectNodes("Abstand")!.Count > 1)
@@ -171,7 +171,7 @@ namespace Melvavo.pritaro.LoadCases
             input.setLoad(span, load, distance_x, distance_y, length_x, length_y);
             return input;
         }
-        private static InputEarthPressure EartPressure(XmlNode node, string category)
+        private static InputEarthPressure EarthPressure(XmlNode node, string category)
         {
             double start = Convert.ToDouble(node.SelectSingleNode("Anfang")!.InnerText, fmt);
             string span = node.SelectSingleNode("Feld")!.InnerText;

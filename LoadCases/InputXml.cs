@@ -97,12 +97,12 @@ namespace Melvavo.pritaro.LoadCases
 
         static InputForce Force(XmlNode node)
         {
-            double fRight = Convert.ToDouble(node.SelectSingleNode("Fz").InnerText, Setting.fmt);
-            double fLeft = Convert.ToDouble(node.SelectSingleNode("Fy").InnerText, Setting.fmt);
+            double fz = Convert.ToDouble(node.SelectSingleNode("Fz").InnerText, Setting.fmt);
+            double fy = Convert.ToDouble(node.SelectSingleNode("Fy").InnerText, Setting.fmt);
 
             var load = new InputForce();
             GetBasics(node, ref load);
-            load.setLoad(fRight, fLeft);
+            load.setLoad(fz, fy);
             return load;
         }
 

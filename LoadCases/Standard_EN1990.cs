@@ -158,15 +158,15 @@ namespace Melvavo.pritaro.LoadCases
         /// gibt die Werte für Bemessung mit statischem Nachweis nach EN 1990:2002
         /// </summary>
         /// <param name="designCase">DesignCase</param>
-        /// <param name="actionTyp">DesignSituation</param>
+        /// <param name="designSituation">DesignSituation</param>
         /// <returns></returns>
 
-        public static double getDesignValue(DesignCase designCase, DesignSituation actionTyp)
+        public static double getDesignValue(DesignCase designCase, DesignSituation designSituation)
         {
-            return valueDesign2[(int)designCase, (int)actionTyp];
+            return designValues[(int)designCase, (int)designSituation];
         }
-        private static double[,] valueDesign2 = new double[,]
-        { //            equP    giiFavP  equV    giiFavV
+        private static double[,] designValues = new double[,]
+        { //            perm    permFav  var     varFav
             { /*EQU*/   1.1,     0.9,     1.5,     0.0 },
             { /*STR*/   1.35,    1,       1.5,     0.0 },
         };

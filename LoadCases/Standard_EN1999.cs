@@ -25,13 +25,13 @@ namespace Melvavo.pritaro.LoadCases
                 status.Add(c.DeepCopy());
             }
 
-            //Karacteristisch 
+            //Charakteristisch
             if (c.Set(loadCases, "", "Sü+Al+", "char", CombinationTyp.characteristic, null))
             {
                 status.Add(c.DeepCopy());
             }
 
-            //Haüfig
+            //Häufig
             if (c.Set(loadCases, "", "Sü+Al+", "freq", CombinationTyp.frequent, null))
             {
                 status.Add(c.DeepCopy());

@@ -95,7 +95,7 @@ public class TypConvert
         { "earthpressure", new InputEarthPressure()},
     };
     public static Converter<InputLoad> ToInputLoad =new(inputLoads);
-    static Dictionary<string,Standard> standads = new()
+    static Dictionary<string,Standard> standards = new()
     {
         { "EN1990", Standard.EN1990 },
         { "B1990", Standard.B1990 },
@@ -112,7 +112,7 @@ public class TypConvert
         { "EC5", Standard.EN1995 },
         { "EC9", Standard.EN1999 },
     };
-    public static Converter<Standard> ToStandad = new(standads);
+    public static Converter<Standard> ToStandad = new(standards);
 
 }
 public enum Language

@@ -1,8 +1,3 @@
-#region
-
-
-#endregion
-
 namespace Melvavo.pritaro.Status;
 
 public class InputStatus

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Mat=Melvavo.Mathematics;
-using Sec=Melvavo.pritaro.GeotechnicalDesign;
 
 namespace Melvavo.pritaro.GeotechnicalDesign.Import;
 

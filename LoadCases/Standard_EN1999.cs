@@ -5,7 +5,7 @@ namespace Melvavo.pritaro.LoadCases
 {
     class Standard_EN1999 : Standard_EN1990
     {
-        public static new void getStatusCombinations(List<LoadCase> loadCases, ref List<StatusCombination> status)
+        public static void getStatusCombinations(List<LoadCase> loadCases, ref List<StatusCombination> status)
         {
             StatusCombination c = new StatusCombination();
 

@@ -92,7 +92,7 @@ public class GeotechnicalDesign
         }
         else
         {
-            return null;
+            throw new Exception("no valid standard: " + standardName);
         }
     }
 

@@ -168,4 +168,15 @@ public class GeotechnicalDesignTests
 
         Assert.Equal(message, exception.Message);
     }
+
+    [Fact]
+    public void UnknownStandardIsRefused()
+    {
+        var input = Sample();
+        input["Standard"] = "EN1997-1";
+
+        var exception = Assert.Throws<Exception>(() => new GeotechnicalDesign(input.ToJsonString()));
+
+        Assert.Equal("no valid standard: EN1997-1", exception.Message);
+    }
 }

@@ -24,7 +24,7 @@ namespace Melvavo.pritaro.LoadCases
         //XML
         public string GetXml()
         {
-            return string.Format($"<LoadCase Id=\"{Id}\" Label=\"{Label}\">{LoadGroups.GetXml()}</LoadCase>");
+            return string.Format($"<LoadCase Id=\"{Id}\" Label=\"{System.Security.SecurityElement.Escape(Label)}\">{LoadGroups.GetXml()}</LoadCase>");
         }
         public string GetXmlPritaro()
         {
@@ -37,7 +37,7 @@ namespace Melvavo.pritaro.LoadCases
             label = label.Replace("I", "Q");
             label = label.Replace("H", "Q");
             label = label.Replace("imposedRoofLoad", "imposedLoad");
-            return string.Format($"<Lastfall Name=\"{Id}\" Bezeichnung=\"{Translation.Text(Setting.lg, label)}\">{LoadGroups.GetXmlPritaro()}</Lastfall>");
+            return string.Format($"<Lastfall Name=\"{Id}\" Bezeichnung=\"{System.Security.SecurityElement.Escape(Translation.Text(Setting.lg, label))}\">{LoadGroups.GetXmlPritaro()}</Lastfall>");
         }
 
         //proofs and deepcopy

@@ -20,7 +20,7 @@ namespace Melvavo.pritaro.LoadCases
 
         public string GetXml()
         {
-            String xmlStr = String.Format("<StatusCase Id=\"{0}\" Scenario=\"{1}\" Label=\"{2}\">", Id, TypConvert.ToScenario.Key(Scenario), Label);
+            String xmlStr = String.Format("<StatusCase Id=\"{0}\" Scenario=\"{1}\" Label=\"{2}\">", Id, TypConvert.ToScenario.Key(Scenario), System.Security.SecurityElement.Escape(Label));
             Combinations.ForEach(delegate (StatusCombination Combination)
             {
                 xmlStr = xmlStr + Combination.GetXml();
@@ -31,7 +31,7 @@ namespace Melvavo.pritaro.LoadCases
 
         public string GetXmlPritaro()
         {
-            String xmlStr = String.Format("<Zustand Name=\"{0}\" Typ=\"{1}\" Bezeichnung=\"{2}\"><Kombinationen>", Id, Translation.Text(Setting.lg, TypConvert.ToScenario.Key(Scenario)), Translation.Text(Setting.lg, Label));
+            String xmlStr = String.Format("<Zustand Name=\"{0}\" Typ=\"{1}\" Bezeichnung=\"{2}\"><Kombinationen>", Id, Translation.Text(Setting.lg, TypConvert.ToScenario.Key(Scenario)), System.Security.SecurityElement.Escape(Translation.Text(Setting.lg, Label)));
             Combinations.ForEach(delegate (StatusCombination Combination)
             {
                 xmlStr = xmlStr + Combination.GetXmlPritaro();
@@ -279,7 +279,7 @@ namespace Melvavo.pritaro.LoadCases
 
         public string GetXml()
         {
-            String xmlStr = String.Format("<Combinations Id=\"{0}\" Label=\"{1}\" CombiTyp=\"{2}\"", Id, Label, TypConvert.ToCombinationType.Key(CombiTyp));
+            String xmlStr = String.Format("<Combinations Id=\"{0}\" Label=\"{1}\" CombiTyp=\"{2}\"", Id, System.Security.SecurityElement.Escape(Label), TypConvert.ToCombinationType.Key(CombiTyp));
             if (ShearForceReduction != null)
             {
                 xmlStr = xmlStr + String.Format(" ShearForceReduction=\"" + TypConvert.ToBool0.Key(ShearForceReduction) + "\"");
@@ -295,7 +295,7 @@ namespace Melvavo.pritaro.LoadCases
             {
                 label += " (Quasi-ständig)";
             }
-            String xmlStr = String.Format("<Kombination Name=\"{0}\" Bezeichnung=\"{1}\" Typ=\"{2}\"", Id, label, Translation.Text(Setting.lg, TypConvert.ToCombinationType.Key(CombiTyp)));
+            String xmlStr = String.Format("<Kombination Name=\"{0}\" Bezeichnung=\"{1}\" Typ=\"{2}\"", Id, System.Security.SecurityElement.Escape(label), Translation.Text(Setting.lg, TypConvert.ToCombinationType.Key(CombiTyp)));
             xmlStr = xmlStr + String.Format((this.Standard == "" ? "" : " Norm=\"" + this.Standard + "\""));
             if (ShearForceReduction != null)
             {

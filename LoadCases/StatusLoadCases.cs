@@ -14,14 +14,14 @@ public class StatusLoadCases
 
     public string GetXml()
     {
-        var xmlStr = string.Format("<LoadCases Label=\"{0}\">", Label);
+        var xmlStr = string.Format("<LoadCases Label=\"{0}\">", System.Security.SecurityElement.Escape(Label));
         ListLoadCases.ForEach(ListLoadCase => { xmlStr += ListLoadCase.GetXml(); });
         xmlStr += string.Format("</LoadCases>");
         return xmlStr;
     }
     public string GetXmlPritaro()
     {
-        var xmlStr = string.Format("<Lastfälle Lastfälle=\"{0}\">", Label);
+        var xmlStr = string.Format("<Lastfälle Lastfälle=\"{0}\">", System.Security.SecurityElement.Escape(Label));
         ListLoadCases.ForEach(ListLoadCase => { xmlStr += ListLoadCase.GetXmlPritaro(); });
         xmlStr += string.Format("</Lastfälle>");
         return xmlStr;

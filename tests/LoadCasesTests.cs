@@ -60,6 +60,19 @@ public class LoadCasesTests
     }
 
     [Fact]
+    public void LabelsWithMarkupCharactersStayWellFormed()
+    {
+        var json = JsonNode.Parse(new Actions(JsonWith(p => p["Statuses"]!["Status"]![0]!["Label"] = "A & B")).GetJsonStr())!;
+        json["pritaro"]!["LoadCases"]!["StatusCases"]!["StatusCase"]![0]!["Combinations"]![0]!["LoadCases"]!["Label"] = "\"<1>\"";
+        var actions = new Actions(json.ToJsonString());
+
+        var xml = Xml(actions.GetXmlStr());
+        Assert.Equal("A & B", xml.SelectSingleNode("//StatusCase[@Id='Z1']/@Label")!.Value);
+        Assert.Equal("\"<1>\"", xml.SelectSingleNode("//StatusCase[@Id='Z1']/Combinations[@Id='KB1']/LoadCases/@Label")!.Value);
+        Assert.Equal("A & B", Xml(actions.GetXmlStrPritaro()).SelectSingleNode("//Zustand[@Name='Z1']/@Bezeichnung")!.Value);
+    }
+
+    [Fact]
     public void ObjectsInCodeGiveLoadCases()
     {
         var statuses = new List<InputStatus> { new("Z1", Scenario.cold, "normal") };

@@ -86,7 +86,7 @@ namespace Melvavo.pritaro.LoadCases
                                     load = ConcentratedLoad(node, category);
                             }
                         }
-                        loads.Add(load);
+                        if (load != null) loads.Add(load);
                     }
                     catch
                     {

@@ -39,7 +39,7 @@ namespace Melvavo.pritaro.LoadCases
         {
             var loads = new List<InputLoad>();
             XmlNode loadsNode = xmlLoads.SelectSingleNode("/pritaro/Loads");
-            if (loadsNode.SelectSingleNode("Over1000") != null) { Setting.SnowOver1000 = TypConvert.ToBool.Typ(loadsNode.SelectSingleNode("Over1000").InnerText); }
+            if (loadsNode?.SelectSingleNode("Over1000") != null) { Setting.SnowOver1000 = TypConvert.ToBool.Typ(loadsNode.SelectSingleNode("Over1000").InnerText); }
             XmlNodeList loadNodes = xmlLoads.SelectNodes($"/pritaro/Loads/Load");
             if (loadNodes.Count > 0)
             {
@@ -57,7 +57,7 @@ namespace Melvavo.pritaro.LoadCases
                             else if (loadNode.SelectSingleNode("Begin") != null) load = LineLoad(loadNode);
                         }
                         else if (loadNode.SelectSingleNode("PosX") != null) { load = DistributedLoad(loadNode); }
-                        loads.Add(load);
+                        if (load != null) loads.Add(load);
                     }
                     catch { throw new LoadCasesException("Error reading in a load"); }
                 }

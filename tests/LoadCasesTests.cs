@@ -222,6 +222,20 @@ public class LoadCasesTests
     }
 
     [Theory]
+    [InlineData("loadcases-pritaro.xml", "/pritaro/Lasten/Last[@Name='L2']/Art")]
+    [InlineData("loadcases.xml", "/pritaro/Loads/Load[@Id='L2']/Size")]
+    public void LoadOfNoKnownShapeIsLeftOut(string sample, string shapePath)
+    {
+        var input = Xml(Samples.Read(sample));
+        var shape = input.SelectSingleNode(shapePath)!;
+        shape.ParentNode!.RemoveChild(shape);
+
+        var xml = Xml(new Actions(input).GetXmlStr());
+
+        Assert.Equal("L1|L3|L4", Labels(xml, "//LoadCase[@Id='LF1']//Groups/@LoadId"));
+    }
+
+    [Theory]
     [InlineData("loadcases-pritaro.xml", "/pritaro/Lasten/Last[@Name='L3']/@Typ", "Fehler beim einlesen einer Last")]
     [InlineData("loadcases.xml", "/pritaro/Loads/Load[@Id='L3']/@Typ", "Error reading in a load")]
     public void LoadOfUnknownTypeEndsInReadersException(string sample, string typPath, string message)

@@ -47,10 +47,10 @@ namespace Melvavo.pritaro.LoadCases
             Setting.Reset();
             SetActions(inputXML);
         }
-        public Actions(JsonDocument inputJson, Standard standard = Standard.EN1990)
+        public Actions(JsonDocument inputJson, Standard? standard = null)
         {
             Setting.Reset();
-            SetActions(inputJson);
+            SetActions(inputJson, standard);
         }
         public Actions(string inputStr)
         {
@@ -73,7 +73,7 @@ namespace Melvavo.pritaro.LoadCases
         {
             this.SetActions(GetStatuses(inputXML), GetLoads(inputXML), GetStandard(inputXML));
         }
-        internal void SetActions(JsonDocument inputJson)
+        internal void SetActions(JsonDocument inputJson, Standard? standard = null)
         {
             JsonElement root = inputJson.RootElement;
             if (root.TryGetProperty("pritaro", out JsonElement pritaro))
@@ -97,7 +97,7 @@ namespace Melvavo.pritaro.LoadCases
                 }
                 else
                 {
-                    this.SetActions(GetStatuses(inputJson), GetLoads(inputJson), GetStandard(inputJson));
+                    this.SetActions(GetStatuses(inputJson), GetLoads(inputJson), standard ?? GetStandard(inputJson));
                 }
             }
         }
@@ -111,7 +111,7 @@ namespace Melvavo.pritaro.LoadCases
             }
             else
             {
-                JsonDocument doc = JsonDocument.Parse(inputStr);
+                using JsonDocument doc = JsonDocument.Parse(inputStr);
                 this.SetActions(doc);
             }
 

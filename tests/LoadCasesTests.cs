@@ -73,6 +73,14 @@ public class LoadCasesTests
     }
 
     [Fact]
+    public void StandardGivenWithAJsonDocumentIsUsed()
+    {
+        var actions = new Actions(System.Text.Json.JsonDocument.Parse(Samples.Read("loadcases.json")), Standard.EN1993);
+
+        Assert.Equal(new Actions(JsonWith(p => p["Standard"] = "EN1993")).GetXmlStr(), actions.GetXmlStr());
+    }
+
+    [Fact]
     public void ObjectsInCodeGiveLoadCases()
     {
         var statuses = new List<InputStatus> { new("Z1", Scenario.cold, "normal") };

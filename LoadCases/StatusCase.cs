@@ -112,6 +112,7 @@ namespace Melvavo.pritaro.LoadCases
             CombiTyp = cT;
             ShearForceReduction = shearForceReduction;
             Scope = "all";
+            AssociatedValues = "";
 
             if (cT == CombinationTyp.equilibrium | cT == CombinationTyp.support)
             {

@@ -111,9 +111,9 @@ public class LoadCasesTests
 
     [Theory]
     [InlineData("EN1990", "ShearForceReduction=\"off\"|Label=\"quasi permanent\"", "Label=\"freq\"")]
-    [InlineData("EN1993", "Label=\"freq\"", "ShearForceReduction")]
+    [InlineData("EN1993", "Label=\"freq\" CombiTyp=\"frequent\" Scope=\"all\">", "ShearForceReduction")]
     [InlineData("EN1995", "Label=\"G + I\"|Label=\"char_creep\"|Standard=\"EC5\"", "Label=\"freq\"")]
-    [InlineData("EN1999", "Label=\"freq\"", "ShearForceReduction")]
+    [InlineData("EN1999", "Label=\"freq\" CombiTyp=\"frequent\" Scope=\"all\">", "ShearForceReduction")]
     public void EachStandardWritesItsCombinations(string standard, string contained, string absent)
     {
         var xml = new Actions(JsonWith(p => p["Standard"] = standard)).GetXmlStr();

@@ -47,7 +47,7 @@ namespace Melvavo.pritaro.LoadCases
             {
                 return false;
             }
-            if (obj.Label != Label)
+            if (obj.Id != Id || obj.Scenario != Scenario || obj.Label != Label)
             {
                 return false;
             }
@@ -314,7 +314,7 @@ namespace Melvavo.pritaro.LoadCases
             {
                 return false;
             }
-            if ((obj.Id == Id) && (obj.Label == Label) && (obj.CombiTyp == CombiTyp) && (obj.ShearForceReduction == ShearForceReduction) && (obj.Scope == Scope) && (obj.Standard == this.Standard))
+            if ((obj.Id == Id) && (obj.Label == Label) && (obj.CombiTyp == CombiTyp) && (obj.ShearForceReduction == ShearForceReduction) && (obj.Scope == Scope) && (obj.Standard == this.Standard) && (obj.AssociatedValues == AssociatedValues))
             {
                 return obj.LoadCases.FieldEquals(this.LoadCases);
             }

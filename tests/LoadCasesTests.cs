@@ -59,6 +59,20 @@ public class LoadCasesTests
         Assert.Equal("fire", Xml(readBack.GetXmlStr()).SelectSingleNode("//StatusCase[@Id='Z2']/@Scenario")!.Value);
     }
 
+    [Theory]
+    [InlineData("Id", "Z9")]
+    [InlineData("Scenario", "fire")]
+    [InlineData("AssociatedValues", "u")]
+    public void ReadBackWithAnotherStatusFieldIsNotEqual(string field, string value)
+    {
+        var actions = new Actions(Samples.Read("loadcases.json"));
+        var json = JsonNode.Parse(actions.GetJsonStr())!;
+        var status = json["pritaro"]!["LoadCases"]!["StatusCases"]!["StatusCase"]![0]!;
+        (field == "AssociatedValues" ? status["Combinations"]![0]! : status)[field] = value;
+
+        Assert.False(actions.FieldEquals(new Actions(json.ToJsonString())));
+    }
+
     [Fact]
     public void LabelsWithMarkupCharactersStayWellFormed()
     {
